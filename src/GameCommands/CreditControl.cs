@@ -1,0 +1,34 @@
+namespace GameCommands {
+using UnityEngine;
+
+[CommandCompilerData("PlayCredits", 1)]
+public class CreditControl : GameCommand {
+	private CreditsRoller Credits;
+	private bool creditsFinished;
+	private bool isPlaying;
+	//
+	public override bool Execute(){
+		// The first call starts the roll and hooks the end event; later calls report whether the
+		// credits have finished.
+		if(!isPlaying){
+			Credits.IsEnabled = true;
+			Credits.StartRolling();
+			// A new handler is added each time playback starts, since isPlaying is never reset.
+			Credits.OnCreditsEnd += ()=>{
+				creditsFinished = true;
+				Credits.IsEnabled = false;
+			};
+			isPlaying = true;
+			return false;
+		}
+		return creditsFinished;
+	}
+	//
+	public override void Compile(Compiler cc, string[] words){
+		Credits = cc.FindSceneObject<CreditsRoller>( words[1]);
+		if (Credits == null) { 
+			Debug.LogError("Can't find credit object " + words[1]); 
+		}
+	}
+}
+}
