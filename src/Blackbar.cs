@@ -27,7 +27,7 @@ public class Blackbar : ScreenObject
     {
         // The bar is as wide as the screen height times the aspect ratio and is centered
         // horizontally. The text area is 50 narrower than the background.
-        float newWidth = TortadexProjectSettings.Instance.ScreenHeight * ratio;
+        float newWidth = IcarusProjectSettings.Instance.ScreenHeight * ratio;
         
         Sprite rigid = TextSprite.GetComponent<Sprite>();
         rigid.Width = newWidth - 50f;
@@ -35,7 +35,7 @@ public class Blackbar : ScreenObject
         rigid.ResetVertices();
         BackgroundSprite.ResetVertices();
         
-        float xOffset = 0.5f * (TortadexProjectSettings.Instance.ScreenWidth - newWidth);
+        float xOffset = 0.5f * (IcarusProjectSettings.Instance.ScreenWidth - newWidth);
         
         Vector3 newPos = myTrans.position;
         newPos.x = xOffset;

@@ -1200,7 +1200,7 @@ public class GameMaster : MonoBehaviour
 		ToMainMenu();
 	}
 
-	public static void SetChapter(string chapterID, string messageID)
+	public static void SetChapter(string chapterID, string messageID = null)
 	{
 		if (IcarusProjectSettings.IsValidChapter(chapterID))
 		{

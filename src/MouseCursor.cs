@@ -20,7 +20,8 @@ public class MouseCursor  : MonoBehaviour
         // Diagonals, order matters
         UpLeft,UpRight,
         DownLeft, DownRight,
-        HandPicked
+        HandPicked,
+        ItemInteract, ItemUse
     };
 
 
@@ -28,7 +29,7 @@ public class MouseCursor  : MonoBehaviour
     /// Must equal the number of MouseCursorType values, since Awake sizes every per-cursor array
     /// with it and looks up one child per enum index.
     /// </summary>
-    protected const int CursorCount = 13;//13 cursors
+    protected const int CursorCount = 15;//15 cursors
     protected static MouseCursor _instance;
 
     bool randomMove = false;

@@ -354,7 +354,7 @@ public static class Utils
 /// <summary>
 /// Sets the layer of given object and also of those object's childs (like *Set Layer Recursively*)
 /// </summary>
-	public static void SetLayerRecursively(GameObject go, int layer, int ignorelayer = 0)
+	public static void SetLayerRecursively(this GameObject go, int layer, int ignorelayer = 0)
 	{
 		// A layer of 0 means nothing is ignored. A matching object and its whole subtree are left
 		// untouched.

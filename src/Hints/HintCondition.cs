@@ -74,7 +74,7 @@ namespace Hints {
 
 		
 		public override void CheckValidity() {
-			if(!TortadexProjectSettings.IsValidClue(ClueID)) {
+			if(!IcarusProjectSettings.IsValidClue(ClueID)) {
 				Debug.LogError(ClueID + " is not valid clue!");
 			}
 		}
@@ -92,7 +92,7 @@ namespace Hints {
 			get { return GameMaster.HasDiaryEntry(ClueID);}
 		}
 		public override void CheckValidity() {
-			if(!TortadexProjectSettings.IsValidDiaryEntry(ClueID)) {
+			if(!IcarusProjectSettings.IsValidDiaryEntry(ClueID)) {
 				Debug.LogError(ClueID + " is not valid diary entry!");
 			}
 		}
@@ -113,7 +113,7 @@ namespace Hints {
 			}
 		}
 		public override void CheckValidity() {
-			if(!TortadexProjectSettings.IsValidInventoryItem(ItemID)) {
+			if(!IcarusProjectSettings.IsValidInventoryItem(ItemID)) {
 				Debug.LogError(ItemID + " is not valid item!");
 			}
 		}
@@ -135,7 +135,7 @@ namespace Hints {
 			}
 		}
 		public override void CheckValidity() {
-			if(!TortadexProjectSettings.IsTrigger(TriggerID)) {
+			if(!IcarusProjectSettings.IsTrigger(TriggerID)) {
 				Debug.LogError(TriggerID + " is not valid item!");
 			}
 		}

@@ -211,7 +211,7 @@ namespace Hints {
 			}
 			
 			foreach(var act in Actions) {
-				if(!string.IsNullOrEmpty(act.Value.RequiredItem) && !TortadexProjectSettings.IsValidInventoryItem(act.Value.RequiredItem)) {
+				if(!string.IsNullOrEmpty(act.Value.RequiredItem) && !IcarusProjectSettings.IsValidInventoryItem(act.Value.RequiredItem)) {
 					Debug.LogError(act.Value.RequiredItem + " is not valid item!");
 				}
 				if(act.Value.Condition != null) act.Value.Condition.CheckValidity();
