@@ -1,0 +1,6 @@
+// Stand-in for the Unity engine's standard NoiseAndGrain image effect: a camera component that draws nothing; only switched on and off.
+using UnityEngine;
+
+public class NoiseAndGrain : MonoBehaviour
+{
+}

@@ -1,0 +1,9 @@
+// Stand-in for the Unity engine's Touch: one finger on a touch screen (there are none here).
+namespace UnityEngine
+{
+	public struct Touch
+	{
+		public TouchPhase phase;
+		public Vector2 position;
+	}
+}
