@@ -817,7 +817,7 @@ namespace Hints
         
         foreach (StringTree subline in forLine.Children)
         {
-          HintCondition cond = CompileHintCondition(subline);
+          HintCondition cond = CompileHintCondition(subline.Value);
           if (cond != null)
             root.Add (cond);
         }
