@@ -47,6 +47,7 @@ namespace GameCommands
                         {
                                 return false;
                         }
+                        isFading = false;
                         return true;
                 }
 

@@ -13,7 +13,8 @@ public class CreditControl : GameCommand {
 		if(!isPlaying){
 			Credits.IsEnabled = true;
 			Credits.StartRolling();
-			// A new handler is added each time playback starts, since isPlaying is never reset.
+			creditsFinished = false;
+			// A handler is added each time playback starts; earlier ones only set the same flags.
 			Credits.OnCreditsEnd += ()=>{
 				creditsFinished = true;
 				Credits.IsEnabled = false;
@@ -21,7 +22,9 @@ public class CreditControl : GameCommand {
 			isPlaying = true;
 			return false;
 		}
-		return creditsFinished;
+		if(!creditsFinished) return false;
+		isPlaying = false;
+		return true;
 	}
 	//
 	public override void Compile(Compiler cc, string[] words){

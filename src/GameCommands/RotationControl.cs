@@ -40,7 +40,11 @@ namespace GameCommands
                         finished = true;
                     }
                     Target.transform.localEulerAngles = new Vector3(0f, 0f, newAngle);
-                    if (finished) return true;
+                    if (finished)
+                    {
+                        IsAnimating = false;
+                        return true;
+                    }
                     return false;
                 }
 
@@ -54,8 +58,7 @@ namespace GameCommands
                 // A zero InTime gives an infinite or NaN speed, but the first animated frame still
                 // ends on the target because time goes above 0.
                 angleSpeed = angle / InTime;
-                // IsAnimating is never cleared here, so a second run carries on from the old time
-                // and finishes at once.
+                time = 0f;
                 IsAnimating = true;
 
                 return false;

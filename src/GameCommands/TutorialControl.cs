@@ -37,7 +37,10 @@ namespace GameCommands
                     // After the window is opened, the command finishes on the first frame the
                     // start window is gone.
                     if (Waiting)
-                        return !TutorialWindow.TutorialStartWindow;
+                    {
+                        Waiting = TutorialWindow.TutorialStartWindow;
+                        return !Waiting;
+                    }
 
                     TutorialWindow.StartTutorial(TextBase.GetText(data));
                     Waiting = true;

@@ -67,6 +67,7 @@ namespace GameCommands
             }
             if (FSMoviePlayer.IsPlaying) 
                 return false;
+            playing = false;
             return true; 
         }
 
