@@ -1,0 +1,211 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// The host's typed commands: mouse, keys, typed text, GUI presses, waiting, looking and quitting.
+/// Each runs the frames it needs at a fixed step. It holds no game logic.
+/// </summary>
+public class HostCommands
+{
+	public const float FrameStep = 1f / 30f;
+
+	/// <summary>
+	/// The folder that holds Assets/ and example/, found upward from the program's folder.
+	/// </summary>
+	public static string FindProjectRoot()
+	{
+		DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
+		while (dir != null && !Directory.Exists(Path.Combine(dir.FullName, "Assets")))
+		{
+			dir = dir.Parent;
+		}
+		return dir != null ? dir.FullName : Directory.GetCurrentDirectory();
+	}
+
+	/// <summary>
+	/// Points the engine at the data, the scenes and the save folder, sets the screen to the
+	/// project settings' size and loads the first scene.
+	/// </summary>
+	public static void Start(string root, string saveFolder)
+	{
+		EngineHost.DataPath = Path.Combine(root, "Assets");
+		EngineHost.ScenePath = Path.Combine(root, "example", "Scenes");
+		EngineHost.SavePath = saveFolder;
+		Directory.CreateDirectory(saveFolder);
+		EngineHost.SetScreenSize(IcarusProjectSettings.Instance.ScreenWidth, IcarusProjectSettings.Instance.ScreenHeight);
+		EngineHost.LoadScene("MainMenu");
+		RunFrames(FrameStep);
+	}
+
+	public static void RunFrames(float seconds)
+	{
+		float time = 0f;
+		do
+		{
+			EngineHost.RunFrame(FrameStep);
+			time += FrameStep;
+		}
+		while (time < seconds - 0.0001f && !EngineHost.QuitRequested);
+	}
+
+	public void Run(string line)
+	{
+		line = line.Trim();
+		if (line.Length == 0 || line.StartsWith("#"))
+		{
+			return;
+		}
+		Console.WriteLine("> " + line);
+		string[] words = line.Split(new char[] { ' ' }, 2);
+		string verb = words[0];
+		string rest = words.Length > 1 ? words[1].Trim() : string.Empty;
+		Vector3 point;
+		switch (verb)
+		{
+			case "click":
+			case "rclick":
+				if (FindPoint(rest, out point))
+				{
+					int button = verb == "click" ? 0 : 1;
+					EngineHost.SetMousePosition(point.x, point.y);
+					EngineHost.PressMouseButton(button);
+					EngineHost.RunFrame(FrameStep);
+					EngineHost.ReleaseMouseButton(button);
+					EngineHost.RunFrame(FrameStep);
+				}
+				break;
+			case "down":
+			case "up":
+			case "move":
+				if (FindPoint(rest, out point))
+				{
+					EngineHost.SetMousePosition(point.x, point.y);
+					if (verb == "down")
+					{
+						EngineHost.PressMouseButton(0);
+					}
+					else if (verb == "up")
+					{
+						EngineHost.ReleaseMouseButton(0);
+					}
+					EngineHost.RunFrame(FrameStep);
+				}
+				break;
+			case "key":
+				EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
+				EngineHost.RunFrame(FrameStep);
+				break;
+			case "type":
+				EngineHost.TypeText(rest);
+				EngineHost.RunFrame(FrameStep);
+				break;
+			case "gui":
+				EngineHost.PressGuiButton(rest);
+				EngineHost.RunFrame(FrameStep);
+				break;
+			case "wait":
+				RunFrames(float.Parse(rest, CultureInfo.InvariantCulture));
+				break;
+			case "look":
+				Console.Write(Look());
+				break;
+			case "quit":
+				Application.Quit();
+				break;
+			default:
+				Console.WriteLine("unknown command: " + verb);
+				break;
+		}
+	}
+
+	/// <summary>
+	/// A screen point given as "X Y", or the screen centre of the named object's visible sprite.
+	/// </summary>
+	protected bool FindPoint(string target, out Vector3 point)
+	{
+		string[] xy = target.Split(' ');
+		float x, y;
+		if (xy.Length == 2 && float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x) &&
+			float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
+		{
+			point = new Vector3(x, y, 0f);
+			return true;
+		}
+		Sprite sprite = FindSprite(target);
+		if (sprite == null)
+		{
+			Console.WriteLine("nothing visible is called " + target);
+			point = Vector3.zero;
+			return false;
+		}
+		point = SceneCamera.Instance.ToScreenSpace(sprite.Center);
+		return true;
+	}
+
+	/// <summary>
+	/// The nearest visible sprite on the object of that name or under it.
+	/// </summary>
+	public static Sprite FindSprite(string name)
+	{
+		Sprite found = null;
+		foreach (Sprite sprite in VisibleSprites())
+		{
+			Transform t = sprite.transform;
+			while (t != null && t.name != name)
+			{
+				t = t.parent;
+			}
+			if (t != null && (found == null || sprite.Depth < found.Depth))
+			{
+				found = sprite;
+			}
+		}
+		return found;
+	}
+
+	public static List<Sprite> VisibleSprites()
+	{
+		List<Sprite> list = new List<Sprite>();
+		foreach (Sprite sprite in UnityEngine.Object.FindObjectsOfType<Sprite>())
+		{
+			if (sprite.IsVisible)
+			{
+				list.Add(sprite);
+			}
+		}
+		list.Sort(delegate(Sprite a, Sprite b) { return a.Depth.CompareTo(b.Depth); });
+		return list;
+	}
+
+	/// <summary>
+	/// What a player would see: each visible sprite with its object's name and screen rectangle,
+	/// nearest first, and each visible text.
+	/// </summary>
+	public static string Look()
+	{
+		System.Text.StringBuilder sb = new System.Text.StringBuilder();
+		foreach (Sprite sprite in VisibleSprites())
+		{
+			if (sprite.IsArea || sprite.SpriteColor.a <= 0f)
+			{
+				continue;
+			}
+			Rect r = sprite.ScreenRectangle;
+			Vector3 min = SceneCamera.Instance.ToScreenSpace(new Vector3(r.xMin, r.yMin, 0f));
+			Vector3 max = SceneCamera.Instance.ToScreenSpace(new Vector3(r.xMax, r.yMax, 0f));
+			sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "sprite {0} [{1:0},{2:0} {3:0}x{4:0}]",
+				sprite.name, min.x, min.y, max.x - min.x, max.y - min.y));
+		}
+		foreach (TextMesh text in UnityEngine.Object.FindObjectsOfType<TextMesh>())
+		{
+			if (!string.IsNullOrEmpty(text.text) && text.color.a > 0f)
+			{
+				sb.AppendLine("text " + text.name + ": " + text.text.Replace("\n", " / "));
+			}
+		}
+		return sb.ToString();
+	}
+}
