@@ -189,23 +189,30 @@ public class HostCommands
 		System.Text.StringBuilder sb = new System.Text.StringBuilder();
 		foreach (Sprite sprite in VisibleSprites())
 		{
-			if (sprite.IsArea || sprite.SpriteColor.a <= 0f)
-			{
-				continue;
-			}
 			Rect r = sprite.ScreenRectangle;
 			Vector3 min = SceneCamera.Instance.ToScreenSpace(new Vector3(r.xMin, r.yMin, 0f));
 			Vector3 max = SceneCamera.Instance.ToScreenSpace(new Vector3(r.xMax, r.yMax, 0f));
+			if (sprite.IsArea || sprite.SpriteColor.a <= 0f || !OnScreen(min, max))
+			{
+				continue;
+			}
 			sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "sprite {0} [{1:0},{2:0} {3:0}x{4:0}]",
 				sprite.name, min.x, min.y, max.x - min.x, max.y - min.y));
 		}
 		foreach (TextMesh text in UnityEngine.Object.FindObjectsOfType<TextMesh>())
 		{
-			if (!string.IsNullOrEmpty(text.text) && text.color.a > 0f)
+			Bounds b = text.GetComponent<Renderer>().bounds;
+			if (!string.IsNullOrEmpty(text.text) && text.color.a > 0f &&
+				OnScreen(SceneCamera.Instance.ToScreenSpace(b.min), SceneCamera.Instance.ToScreenSpace(b.max)))
 			{
-				sb.AppendLine("text " + text.name + ": " + text.text.Replace("\n", " / "));
+				sb.AppendLine("text " + text.name + ": " + text.text.Trim().Replace("\n", " / "));
 			}
 		}
 		return sb.ToString();
+	}
+
+	protected static bool OnScreen(Vector3 min, Vector3 max)
+	{
+		return max.x > 0f && max.y > 0f && min.x < Screen.width && min.y < Screen.height;
 	}
 }

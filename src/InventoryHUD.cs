@@ -89,6 +89,11 @@ public class InventoryHUD : ScreenObject
 				item = null;
 			}
 			Slots[i].CurrentItem = item;
+			// An empty slot is off, also one that never held an item.
+			if (item == null)
+			{
+				Slots[i].IsEnabled = false;
+			}
 		}
 		ReleaseSelection();
 		LeftArrow.IsEnabled = offset > 0;

@@ -16,5 +16,10 @@ namespace UnityEngine
 		{
 			get { return center - size * 0.5f; }
 		}
+
+		public Vector3 max
+		{
+			get { return center + size * 0.5f; }
+		}
 	}
 }
