@@ -169,9 +169,12 @@ public class HostCommands
 	public static List<Sprite> VisibleSprites()
 	{
 		List<Sprite> list = new List<Sprite>();
+		// The zoom layer is drawn only by the zoom camera.
+		int zoomLayer = LayerMask.NameToLayer("ZoomLayer");
+		bool zoomDrawn = SceneCamera.Instance.ZoomCamera.enabled;
 		foreach (Sprite sprite in UnityEngine.Object.FindObjectsOfType<Sprite>())
 		{
-			if (sprite.IsVisible)
+			if (sprite.IsVisible && (zoomDrawn || sprite.gameObject.layer != zoomLayer))
 			{
 				list.Add(sprite);
 			}
