@@ -14,6 +14,7 @@ public class CreditsRoller : ScreenObject
     protected int currentTexts;
     private float[] currentHeight = new float[totalBlocks];
     private float maxHeight;
+    private Vector3[] startPositions;
 
     public delegate void CreditsCallback();
     public event CreditsCallback OnCreditsEnd;
@@ -155,8 +156,19 @@ public class CreditsRoller : ScreenObject
         IsEnabled = true;
         IsRolling = true;
 
+        // A roll moves the blocks away and turns them off, so every roll puts them back first.
+        if (startPositions == null)
+        {
+            startPositions = new Vector3[totalBlocks];
+            for (int i = 0; i < totalBlocks; i++)
+            {
+                startPositions[i] = CreditBlock[i].localPosition;
+            }
+        }
         for (int i = 0; i < totalBlocks; i++ )
         {
+            CreditBlock[i].gameObject.SetActive(true);
+            CreditBlock[i].localPosition = startPositions[i];
             // The first three sections keep their placed positions in the scene, without the
             // stacking applied to later sections.
             SetCurrentText(i, i, false);

@@ -101,7 +101,7 @@ public class StartTests
 	{
 		GameHarness game = new GameHarness();
 		NewGame(game);
-		game.Run("click Key", "wait 1", "quit");
+		game.Run("click BenchTrigger", "wait 1", "click Key", "wait 1", "quit");
 
 		game = new GameHarness(game.SaveFolder);
 		game.Run("wait 1", "click PlayButton", "wait 2");
@@ -135,6 +135,9 @@ public class StartTests
 		game.Run("wait 20");
 		Assert.True(Menu.MainButtons.IsEnabled);
 		Assert.DoesNotContain("Thanks", HostCommands.Look());
+
+		game.Run("click CreditsButton", "wait 1");
+		Assert.Contains("Design", HostCommands.Look());
 	}
 
 	[Fact]
