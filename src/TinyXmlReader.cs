@@ -38,6 +38,8 @@ public class TinyXmlReader
 	protected static XMLNode ReadDocument(string text, string source)
 	{
 		XmlDocument doc = new XmlDocument();
+		// Kept so that content of spaces alone reads back; Convert drops the indentation.
+		doc.PreserveWhitespace = true;
 		try
 		{
 			doc.LoadXml(text);
@@ -67,6 +69,14 @@ public class TinyXmlReader
 				case XmlNodeType.Text:
 				case XmlNodeType.CDATA:
 					node.Content += child.Value;
+					break;
+				case XmlNodeType.Whitespace:
+				case XmlNodeType.SignificantWhitespace:
+					// Spaces alone are content; beside child elements they are the indentation.
+					if (element.ChildNodes.Count == 1)
+					{
+						node.Content += child.Value;
+					}
 					break;
 				case XmlNodeType.Element:
 					node.Nodes.Add(Convert((XmlElement)child));

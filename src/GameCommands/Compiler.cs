@@ -191,12 +191,16 @@ namespace GameCommands
 			CommandCompilerData data;
 			if (commands.TryGetValue(words[0], out data))
 			{
+				cmd = (GameCommand)Activator.CreateInstance(data.ClassType);
 				if (data.RequiredParamCount >= 0 && words.Length - 1 < data.RequiredParamCount)
 				{
 					LogError(words[0] + " needs at least " + data.RequiredParamCount + " words after it");
+					// A bad if or switch still opens its block, left out of the script, so its
+					// end does not close the block around it.
+					cmd.Parent = list;
+					OpenBlockOf(cmd);
 					return;
 				}
-				cmd = (GameCommand)Activator.CreateInstance(data.ClassType);
 			}
 			else
 			{
@@ -208,7 +212,11 @@ namespace GameCommands
 			cmd.Parent = list;
 			cmd.Compile(this, words);
 			list.AddCommand(cmd);
+			OpenBlockOf(cmd);
+		}
 
+		protected void OpenBlockOf(GameCommand cmd)
+		{
 			Conditional ifBlock = cmd as Conditional;
 			if (ifBlock != null)
 			{

@@ -46,14 +46,25 @@ namespace GameCommands
 		}
 
 		/// <summary>
-		/// Runs one command of list. A return inside a branch sets BreakExecution on its event;
+		/// Runs one command of list. A command that fails is logged and counts as done, so the
+		/// rest of its event still runs. A return inside a branch sets BreakExecution on its event;
 		/// the flag is handed to the branch here so the branch stops too, and so on up to the
 		/// event.
 		/// </summary>
 		public static bool ExecuteCommand(CommandList list, GameCommand command)
 		{
-			bool done = command.Execute();
+			bool done;
 			CommandEvent evt = list.GetEvent();
+			try
+			{
+				done = command.Execute();
+			}
+			catch (Exception e)
+			{
+				string owner = evt != null && evt.Owner != null && evt.Owner.Owner != null ? evt.Owner.Owner.name : "?";
+				Debug.LogError("Script command " + command.GetType().Name + " in event " + (evt != null ? evt.Name : "?") + " of " + owner + " failed: " + e.Message);
+				done = true;
+			}
 			if (evt != null && evt != list && evt.BreakExecution)
 			{
 				list.BreakExecution = true;
