@@ -935,7 +935,9 @@ public class ScreenObject : MonoBehaviour
 	/// </summary>
 	public void LoadFromSave(XMLNode objectNode)
 	{
-		SetEnabledInstant(objectNode.FindIntValue("Enabled", 1) != 0);
+		// A zoom view is open only while GameMaster holds it as the current zoom, so one saved
+		// open (an autosave or quit while it was up) loads closed.
+		SetEnabledInstant(objectNode.FindIntValue("Enabled", 1) != 0 && !(this is ZoomView));
 		string state = objectNode.FindValue("State", false);
 		if (state != null && States.Length > 0)
 		{
