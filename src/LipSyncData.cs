@@ -69,7 +69,7 @@ public class LipSyncData
 					currentFrame = 0;
 				}
 			}
-			if (time < cur.StartTime)
+			else if (time < cur.StartTime)
 			{
 				// move backward!
 				currentFrame--;
