@@ -1076,6 +1076,7 @@ public class GameMaster : MonoBehaviour
 			Debug.LogError(itemID + " is not valid inventory item type!");
 		}
 		Instance.Inventory.AddItem(itemData, count);
+		Instance.UpdateInventory();
 	}
 	
 	public void ReportItemPickingAniFinished(string itemID)
@@ -1791,6 +1792,7 @@ public class GameMaster : MonoBehaviour
 			if (Instance.CurrentScreenType == GameScreenType.Clueboard)
 			{
 				GameObject.FindObjectOfType<ClueBoard>().Refresh();
+				Instance.UpdateInventory();
 			}
 		}
 		else
