@@ -74,6 +74,7 @@ public class PuzzleBase : ScreenObject
         }
       
         Finished = true;
+        Running = false;
         SetWinState();
 
         if (CustomScript != null)

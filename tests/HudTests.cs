@@ -8,13 +8,14 @@ using Xunit;
 public class HudTests
 {
 	/// <summary>
-	/// A new game on Normal, the guard, the key from the bench, the locker, then the dock.
+	/// A new game on Normal, the key from the bench, the locker, then the dock (the guard not met:
+	/// the platform keeps a hint).
 	/// </summary>
 	private static GameHarness StartAtTheDock()
 	{
 		GameHarness game = new GameHarness();
 		game.Run("wait 1", "click PlayButton", "wait 0.5", "click buttonnormal", "wait 12",
-			"click Guard", "wait 3", "click Guard", "wait 1", "click Key", "wait 1",
+			"click BenchTrigger", "wait 1", "click Key", "wait 1",
 			"move 500 30", "wait 1.5", "click Slot0", "click Locker", "wait 1", "click ToDock", "wait 2");
 		Assert.Equal("002_Dock", Application.loadedLevelName);
 		return game;
@@ -75,8 +76,7 @@ public class HudTests
 		Assert.Equal(Area("Boat"), Area("mark1"));
 		Assert.Equal(Area("Slot0").center, Area("mark2").center);
 		game.Run("quit");
-		XMLNode used = game.Save.FindNode("Hints").FindNode("HintLocation");
-		Assert.Equal("002_Dock", used.FindValue("ID"));
+		XMLNode used = game.Save.FindNode("Hints").Nodes.Find(delegate(XMLNode loc) { return loc.FindValue("ID") == "002_Dock"; });
 		Assert.Equal("ReadNotice;TakeTicket;TakeRope;", used.FindValue("Used"));
 	}
 
@@ -184,8 +184,9 @@ public class HudTests
 		game.Run("wait 40", "move 500 30", "wait 1.5", "click Hint", "wait 0.6");
 		Assert.Equal(Area("ClueButton").center, Area("mark1").center);
 
-		// The clue placed (as on the clue board): the platform still has the guard to talk to.
+		// The clues placed (as on the clue board): the platform still has the guard to talk to.
 		GameMaster.PlaceClue("Ticket");
+		GameMaster.PlaceClue("Footprint");
 		game.Run("wait 4", "click Hint", "wait 0.6");
 		Assert.Equal(Area("ToPlatform"), Area("mark1"));
 	}

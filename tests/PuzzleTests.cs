@@ -95,7 +95,7 @@ public class PuzzleTests
 		Assert.False(GameMaster.PuzzleActive);
 
 		game.Run("wait 3");
-		Assert.Equal("001_Platform", Application.loadedLevelName);
+		Assert.Equal("005_Hall", Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -134,7 +134,7 @@ public class PuzzleTests
 		game.Run("move 500 30", "wait 60", "click Hint", "wait 0.1");
 		Assert.False(Puzzle<PaintPuzzle>().Finished);
 
-		game.Run("click ToPlatform", "wait 2");
+		game.Run("click ToHall", "wait 2");
 		GameMaster.LoadScene("010_PaintPuzzle");
 		game.Run("wait 1.5", "move 500 30", "wait 30", "click Hint", "wait 0.1");
 		Assert.True(Puzzle<PaintPuzzle>().Finished);
@@ -193,7 +193,7 @@ public class PuzzleTests
 		game.Run("click Select_fatlong", "click PipeA");
 		Assert.Equal(1, Seen("Placed"));
 
-		game.Run("click ToPlatform", "wait 2");
+		game.Run("click ToHall", "wait 2");
 		Assert.Equal("PipeA;", PuzzleNode(game.Save, "011_PipesPuzzle", "PipesPuzzle").FindValue("PlacedPipes"));
 		GameMaster.LoadScene("011_PipesPuzzle");
 		game.Run("wait 1.5");
@@ -209,7 +209,7 @@ public class PuzzleTests
 		GameHarness game = StartIn("012_RotatorPuzzle");
 		game.Run("click Lid", "wait 0.6", "click 612 450", "click 412 450", "wait 0.5");
 
-		game.Run("click ToPlatform", "wait 2");
+		game.Run("click ToHall", "wait 2");
 		GameMaster.LoadScene("012_RotatorPuzzle");
 		game.Run("wait 1.5");
 		Assert.True(GameMaster.PuzzleActive);
