@@ -215,13 +215,21 @@ public class ScreenObject : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Fires the script's OnClick. Also called as (null, 0, 0).
+	/// Fires the script's OnClick, or with an item held its item-use event (the auto tester clicks
+	/// the item's slot, then the object). Also called as (null, 0, 0).
 	/// </summary>
 	public virtual void OnMouseClick(Sprite sprite, float x, float y)
 	{
 		if (CustomScript != null)
 		{
-			CustomScript.FireEvent("OnClick");
+			if (GameMaster.HeldItemID != null && CustomScript.HasEvent("OnItemUse"))
+			{
+				CustomScript.FireEvent("OnItemUse", GameMaster.HeldItemID);
+			}
+			else
+			{
+				CustomScript.FireEvent("OnClick");
+			}
 		}
 	}
 

@@ -14,8 +14,26 @@ public class GameHarness
 	public readonly string SaveFolder;
 	protected HostCommands host = new HostCommands();
 
-	public GameHarness() : this(Path.Combine(Path.GetTempPath(), "gametest_" + Guid.NewGuid().ToString("N")))
+	/// <summary>
+	/// This test process's folder of fresh save folders, removed when the process ends.
+	/// </summary>
+	protected static readonly string TempRoot = MakeTempRoot();
+
+	public GameHarness() : this(Path.Combine(TempRoot, Guid.NewGuid().ToString("N")))
 	{
+	}
+
+	protected static string MakeTempRoot()
+	{
+		string root = Path.Combine(Path.GetTempPath(), "gametest_" + Environment.ProcessId);
+		AppDomain.CurrentDomain.ProcessExit += delegate
+		{
+			if (Directory.Exists(root))
+			{
+				Directory.Delete(root, true);
+			}
+		};
+		return root;
 	}
 
 	public GameHarness(string saveFolder)
