@@ -53,11 +53,6 @@ namespace UnityEngine
 		}
 
 		/// <summary>A copy of every pixel, row by row from the bottom.</summary>
-		public Color[] GetPixels()
-		{
-			return (Color[])Pixels.Clone();
-		}
-
 		/// <summary>Sets one pixel; coordinates outside the texture are ignored.</summary>
 		public void SetPixel(int x, int y, Color color)
 		{
