@@ -26,11 +26,7 @@ public class DiaryPage : ScreenObject
 		{
 			return;
 		}
-		if (!_instance.IsEnabled)
-		{
-			SoundManager.PlaySound(GameMaster.Instance.WindowOpenSound);
-		}
-		_instance.IsEnabled = true;
+		OpenWindow(_instance);
 		_instance.ShowPage();
 	}
 
@@ -40,11 +36,7 @@ public class DiaryPage : ScreenObject
 		{
 			return;
 		}
-		if (_instance.IsEnabled && withSound)
-		{
-			SoundManager.PlaySound(GameMaster.Instance.WindowCloseSound);
-		}
-		_instance.IsEnabled = false;
+		CloseWindow(_instance, withSound);
 	}
 
 	/// <summary>

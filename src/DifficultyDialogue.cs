@@ -14,11 +14,7 @@ public class DifficultyDialogue : ScreenObject
 
 	public void Show()
 	{
-		if (!IsEnabled)
-		{
-			SoundManager.PlaySound(GameMaster.Instance.WindowOpenSound);
-		}
-		IsEnabled = true;
+		OpenWindow(this);
 		shown = true;
 	}
 
@@ -30,8 +26,7 @@ public class DifficultyDialogue : ScreenObject
 
 	protected void Close(bool accepted)
 	{
-		SoundManager.PlaySound(GameMaster.Instance.WindowCloseSound);
-		IsEnabled = false;
+		CloseWindow(this, true);
 		if (OnCloseDialogue != null)
 		{
 			OnCloseDialogue(accepted);

@@ -18,11 +18,7 @@ public class PauseDialogue : ScreenObject
 		{
 			return;
 		}
-		if (!_instance.IsEnabled)
-		{
-			SoundManager.PlaySound(GameMaster.Instance.WindowOpenSound);
-		}
-		_instance.IsEnabled = true;
+		OpenWindow(_instance);
 	}
 
 	public static void Close()
@@ -31,11 +27,7 @@ public class PauseDialogue : ScreenObject
 		{
 			return;
 		}
-		if (_instance.IsEnabled)
-		{
-			SoundManager.PlaySound(GameMaster.Instance.WindowCloseSound);
-		}
-		_instance.IsEnabled = false;
+		CloseWindow(_instance, true);
 	}
 
 	protected override void Awake()

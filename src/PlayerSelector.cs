@@ -19,11 +19,7 @@ public class PlayerSelector : ScreenObject
 
 	public void Show()
 	{
-		if (!IsEnabled)
-		{
-			SoundManager.PlaySound(GameMaster.Instance.WindowOpenSound);
-		}
-		IsEnabled = true;
+		OpenWindow(this);
 		shown = true;
 		selected = ProfileManager.CurrentProfileIndex;
 		Refresh();
@@ -99,8 +95,7 @@ public class PlayerSelector : ScreenObject
 
 	protected void Close()
 	{
-		SoundManager.PlaySound(GameMaster.Instance.WindowCloseSound);
-		IsEnabled = false;
+		CloseWindow(this, true);
 	}
 
 	protected override void Awake()

@@ -87,6 +87,30 @@ public class ScreenObject : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Shows a dialogue window, with the window sound when it was closed.
+	/// </summary>
+	protected static void OpenWindow(ScreenObject window)
+	{
+		if (!window.IsEnabled)
+		{
+			SoundManager.PlaySound(GameMaster.Instance.WindowOpenSound);
+		}
+		window.IsEnabled = true;
+	}
+
+	/// <summary>
+	/// Hides a dialogue window, with the window sound when asked and it was open.
+	/// </summary>
+	protected static void CloseWindow(ScreenObject window, bool withSound)
+	{
+		if (window.IsEnabled && withSound)
+		{
+			SoundManager.PlaySound(GameMaster.Instance.WindowCloseSound);
+		}
+		window.IsEnabled = false;
+	}
+
 	#region Unity messages
 
 	protected virtual void Awake()

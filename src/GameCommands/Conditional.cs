@@ -10,7 +10,7 @@ namespace GameCommands
 	/// and Else.
 	/// </summary>
 	[CommandCompilerData("if", 2)]
-	public class Conditional : GameCommand
+	public class Conditional : BranchCommand
 	{
 		public enum ConditionType
 		{
@@ -31,33 +31,11 @@ namespace GameCommands
 		public CommandList Else = new CommandList();
 
 		protected string targetID;
-		// The branch that is running; kept until it is done so the condition is not tested again.
-		protected CommandList running;
 
 		public Conditional()
 		{
 			Then.Parent = this;
 			Else.Parent = this;
-		}
-
-		public override bool IsExecuting
-		{
-			get
-			{
-				return running != null && running.IsExecuting;
-			}
-		}
-
-		public override bool IsBlocking
-		{
-			get
-			{
-				if (running != null)
-				{
-					return running.IsBlocking;
-				}
-				return base.IsBlocking;
-			}
 		}
 
 		public bool Test()

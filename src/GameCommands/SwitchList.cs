@@ -10,36 +10,13 @@ namespace GameCommands
 	/// fills the branches.
 	/// </summary>
 	[CommandCompilerData("switch", 1)]
-	public class SwitchList : GameCommand
+	public class SwitchList : BranchCommand
 	{
 		public string ParamName;
 		public int ParamIndex = -1;
 		public Dictionary<string, CommandList> Cases = new Dictionary<string, CommandList>();
 		public List<CommandList> Branches = new List<CommandList>();
 		public CommandList Default;
-
-		// The branch that is running; kept until it is done.
-		protected CommandList running;
-
-		public override bool IsExecuting
-		{
-			get
-			{
-				return running != null && running.IsExecuting;
-			}
-		}
-
-		public override bool IsBlocking
-		{
-			get
-			{
-				if (running != null)
-				{
-					return running.IsBlocking;
-				}
-				return base.IsBlocking;
-			}
-		}
 
 		/// <summary>
 		/// Starts a branch for the values words[1..].
