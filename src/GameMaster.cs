@@ -2451,6 +2451,10 @@ public class GameMaster : MonoBehaviour
 		// reusing the old data.
 		Instance.CurrentSaveData = null;
 		Instance.LoadData();
+		if (!File.Exists(SaveFileName))
+		{
+			UpdateSaveGame(false);
+		}
 	}
 	
 

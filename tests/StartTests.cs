@@ -70,6 +70,18 @@ public class StartTests
 	}
 
 	[Fact]
+	public void EveryProfileMadeIsListedAfterARestart()
+	{
+		GameHarness game = new GameHarness();
+		game.Run("wait 1", "click WelcomeButton", "wait 0.5", "click buttonnew", "wait 0.5", "type Bob", "key Return", "wait 0.5", "quit");
+
+		game = new GameHarness(game.SaveFolder);
+		game.Run("wait 1");
+		Assert.Contains("Amanda", ProfileManager.GetProfileNames());
+		Assert.Contains("Bob", ProfileManager.GetProfileNames());
+	}
+
+	[Fact]
 	public void NewGameAsksDifficultyShowsTheIntroAndLoadsTheFirstLocation()
 	{
 		GameHarness game = new GameHarness();
