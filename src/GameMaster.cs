@@ -2239,11 +2239,11 @@ public class GameMaster : MonoBehaviour
 		{
 			data.FindOrCreateNode("CaseGained");
 		}
-		// AddNode runs on every save while the flag is set. Whether this adds duplicate nodes
-		// depends on XMLNode.AddNode; loading only checks that the node is present.
+		// A set flag is kept as one node, however often this runs; loading only checks that the
+		// node is present.
 		if (FinishedDemo) 
 		{ 
-			data.AddNode("DEMOFINISHED"); 
+			data.FindOrCreateNode("DEMOFINISHED"); 
 		} 
 		else 
 		{ 
@@ -2251,7 +2251,7 @@ public class GameMaster : MonoBehaviour
 		}
 		if (FinishedGame) 
 		{ 
-			data.AddNode("GAMEFINISHED");
+			data.FindOrCreateNode("GAMEFINISHED");
 		} 
 		else 
 		{

@@ -282,6 +282,17 @@ public class ClueMapTests
 	}
 
 	[Fact]
+	public void FinishedGameIsOneNodeHoweverOftenItIsSaved()
+	{
+		GameHarness game = NewGame();
+		GoTo(game, "099_Ending");
+		game.Run("click Train", "wait 3.5", "quit");
+
+		Assert.Single(game.Save.Nodes, delegate(XMLNode node) { return node.Name == "GAMEFINISHED"; });
+	}
+
+
+	[Fact]
 	public void FinishDemoDoesNothingInTheFullVersion()
 	{
 		GameHarness game = NewGame();
