@@ -1992,6 +1992,7 @@ public class GameMaster : MonoBehaviour
 	{
 		FinishedGame = false;
 		FinishedDemo = false;
+		FastTravelLocked = false;
 		Instance.Inventory.Clear();
 		Instance.Clues.Clear();
 		Instance.Diary.Clear();
@@ -2116,6 +2117,7 @@ public class GameMaster : MonoBehaviour
 		// CaseGained exists only while the case is not hidden (see UpdateSaveGame), so a missing
 		// node hides it.
 		AdventureHUD.DetectiveCaseHidden = caseNode == null;
+		FastTravelLocked = CurrentSaveData.FindNode("FastTravelLocked") != null;
 		
 		// These flags are stored only as node presence. A missing node means false.
 		FinishedGame = !(CurrentSaveData.FindNode("GAMEFINISHED") == null);
@@ -2238,6 +2240,14 @@ public class GameMaster : MonoBehaviour
 		else
 		{
 			data.FindOrCreateNode("CaseGained");
+		}
+		if (FastTravelLocked)
+		{
+			data.FindOrCreateNode("FastTravelLocked");
+		}
+		else
+		{
+			data.DeleteNode("FastTravelLocked", true);
 		}
 		// A set flag is kept as one node, however often this runs; loading only checks that the
 		// node is present.

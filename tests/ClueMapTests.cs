@@ -239,6 +239,21 @@ public class ClueMapTests
 	}
 
 	[Fact]
+	public void FastTravelLockSurvivesAContinueAndANewProfileStartsUnlocked()
+	{
+		GameHarness game = NewGame();
+		GoTo(game, "099_Ending");
+		game.Run("click Timetable", "quit");
+
+		game = new GameHarness(game.SaveFolder);
+		game.Run("wait 1", "click PlayButton", "wait 1.5", "move 500 30", "wait 1.5", "click map1", "wait 1.5");
+		Assert.Contains(TextBase.GetText("GUI_MapLockedInfo"), HostCommands.Look());
+
+		ProfileManager.CreateProfile("Bob");
+		Assert.False(GameMaster.FastTravelLocked);
+	}
+
+	[Fact]
 	public void MapIsNeverTheSavedLocationAndCloseGoesBack()
 	{
 		GameHarness game = NewGame();
@@ -290,7 +305,6 @@ public class ClueMapTests
 
 		Assert.Single(game.Save.Nodes, delegate(XMLNode node) { return node.Name == "GAMEFINISHED"; });
 	}
-
 
 	[Fact]
 	public void FinishDemoDoesNothingInTheFullVersion()
