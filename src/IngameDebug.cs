@@ -86,6 +86,7 @@ public class IngameDebug : MonoBehaviour
 		if (allowDebug && Input.GetKeyDown(KeyCode.BackQuote))
 		{
 			debugGUIEnabled=!debugGUIEnabled;
+			CloseDebug();
 		}
 	}
 

@@ -175,6 +175,16 @@ public class SaveDebugTests
 	}
 
 	[Fact]
+	public void HidingTheOverlayWithBackQuoteGivesTheInputBack()
+	{
+		GameHarness game = new GameHarness();
+		NewGame(game);
+		DeveloperMode();
+		game.Run("key BackQuote", "gui DBG", "wait 0.2", "key BackQuote", "click Bin", "wait 0.5");
+		Assert.Equal("Empty", Find("Bin").CurrentState);
+	}
+
+	[Fact]
 	public void EveryChapterJumpAsksFirstThenLoadsItsSaveOverAFreshOne()
 	{
 		GameHarness game = new GameHarness();
