@@ -11,10 +11,10 @@ using Xunit;
 public class ScriptTests
 {
 	/// <summary>
-	/// Starts the game, loads ScriptTest from tests/Scenes and lets it start; log gets what the
-	/// game printed while the scene loaded and compiled its scripts.
+	/// Starts the game, loads ScriptTest from tests/Scenes, lets it start and runs lines; log gets
+	/// what the game printed meanwhile.
 	/// </summary>
-	private static GameHarness StartScriptTest(out string log)
+	private static GameHarness StartScriptTest(out string log, params string[] lines)
 	{
 		GameHarness game = new GameHarness();
 		game.Run("wait 1");
@@ -27,6 +27,7 @@ public class ScriptTests
 			EngineHost.ScenePath = Path.Combine(HostCommands.FindProjectRoot(), "tests", "Scenes");
 			EngineHost.LoadScene("ScriptTest");
 			game.Run("wait 1");
+			game.Run(lines);
 		}
 		finally
 		{
@@ -124,4 +125,16 @@ public class ScriptTests
 		Assert.True(GameMaster.EvalTrigger("DLGTutorial"));
 		Assert.False(GameMaster.EvalTrigger("GuardMet"));
 	}
+
+	[Fact]
+	public void AnimationCommandsSwitchAnAnimatorAndTheirWaitEnds()
+	{
+		string log;
+		StartScriptTest(out log, "click Engine", "wait 0.2");
+
+		Assert.DoesNotContain("of Engine", log);
+		Assert.True(Find("Engine").GetComponent<Animator>().enabled);
+		Assert.True(GameMaster.EvalTrigger("BoatReady"));
+	}
+
 }

@@ -37,8 +37,8 @@ namespace GameCommands
                 public override bool Execute()
                 {
                         // The waiting phase: checks the same target that was started, with the
-                        // sprite types first and the Animation clip last, and clears the flag once
-                        // playback stops.
+                        // sprite types first and the Animation clip last (an Animator has nothing
+                        // to wait for), and clears the flag once playback stops.
                         if (isWaiting)
                         {
                                 if (SpriteTarget != null)
@@ -54,7 +54,7 @@ namespace GameCommands
                                         {
                                                 return false;
                                         }
-                                } else if (Target.IsPlaying(animationID))
+                                } else if (AnimatorTarget == null && Target.IsPlaying(animationID))
                                 {
                                         return false;
                                 }
@@ -220,9 +220,9 @@ namespace GameCommands
                                 }
                         }
 
-                        // Sprite targets and Stop need no clip name. Every other form needs
-                        // exactly three words, with the clip id last.
-                        if (SpriteTarget != null || StreamedTarget != null)
+                        // Sprite and Animator targets and Stop need no clip name. Every other form
+                        // needs exactly three words, with the clip id last.
+                        if (SpriteTarget != null || StreamedTarget != null || AnimatorTarget != null)
                         {
                                 return;
                         }
