@@ -744,9 +744,8 @@ public class ScreenObject : MonoBehaviour
 
 	/// <summary>
 	/// Whether the object is on (an object fading out, and what lies in it, is already off).
-	/// Setting it fades the object in or out over TimeToFade, or switches it at once while fades
-	/// are off, TimeToFade is 0 or (for hiding) it has not been on screen yet. Switching it
-	/// registers or unregisters its sprites with GameMaster.
+	/// Setting it switches the object at once, ending any fade (FadeIn and FadeOut fade). Switching
+	/// it registers or unregisters its sprites with GameMaster.
 	/// </summary>
 	public bool IsEnabled
 	{
@@ -768,14 +767,7 @@ public class ScreenObject : MonoBehaviour
 		}
 		set
 		{
-			if (value)
-			{
-				FadeIn(0f, 0f);
-			}
-			else
-			{
-				FadeOut(true);
-			}
+			SetEnabledInstant(value);
 		}
 	}
 

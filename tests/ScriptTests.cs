@@ -137,4 +137,14 @@ public class ScriptTests
 		Assert.True(GameMaster.EvalTrigger("BoatReady"));
 	}
 
+	[Fact]
+	public void NoFadeFormsSwitchAtOnce()
+	{
+		string log;
+		StartScriptTest(out log, "click Switch");
+
+		string look = HostCommands.Look();
+		Assert.DoesNotContain("sprite Box", look);
+		Assert.Equal(1f, Find("Lid").GetComponent<Sprite>().SpriteColor.a);
+	}
 }
