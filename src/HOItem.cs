@@ -617,7 +617,7 @@ public class HOItem : ScreenObject
                 return;
             }
 
-            if (InputManager.Instance.AnyButton)
+            if (InputManager.Instance.AnyButton && !Taken)
             {
                 // Holding the button with the matching tool wipes over the mark; Take runs once
                 // the pointer is inside the detector area.

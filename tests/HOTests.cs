@@ -57,6 +57,15 @@ public class HOTests
 	}
 
 	[Fact]
+	public void ToolHeldOverTheFadingMarkInItsSlotTakesItOnce()
+	{
+		GameHarness game = StartInStation();
+		game.Run("click Fingerprint", "click ItemFingerprint", "wait 1.8", "click Print", "click Print", "wait 2");
+		game.Run("click Back", "wait 2");
+		Assert.Equal("ItemFingerprint;", HOSaves(game).FindValue("Taken"));
+	}
+
+	[Fact]
 	public void MagnifierMarksTheZoomThatClosesOnceEmptied()
 	{
 		GameHarness game = StartInStation();
