@@ -49,6 +49,8 @@ public class ZoomView : ScreenObject
 		timer = TimeToFade;
 		myTrans.localScale = new Vector3(timer,timer,timer);
 		GameMaster.ZoomOpened(this);
+		if (HOScreen.HOMaster != null)
+			HOScreen.HOMaster.ReportZoomOpened();
 		// Fire the script event
 		if (CustomScript != null)
 			CustomScript.FireEvent("OnZoomOpen");
