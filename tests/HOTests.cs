@@ -83,6 +83,17 @@ public class HOTests
 	}
 
 	[Fact]
+	public void OpeningAZoomPutsDownTheHeldItemAndItsBackCatchesClicksBesideIt()
+	{
+		GameHarness game = StartInStation();
+		game.Run("click ItemLamp", "wait 3", "click Lamp", "click Suitcase", "wait 0.5");
+		Assert.Equal(HOScreen.HOState.Empty, HOScreen.HOMaster.State);
+		game.Run("click Lamp", "click ItemMap", "wait 3");
+		Assert.NotNull(HostCommands.FindSprite("ItemMap"));
+		Assert.Null(GameMaster.CurrentZoom);
+	}
+
+	[Fact]
 	public void UsableItemsAreUsedUpOnWhatNeedsThem()
 	{
 		GameHarness game = StartInStation();
