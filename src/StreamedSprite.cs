@@ -30,7 +30,7 @@ public class StreamedSprite : ScreenObject
 	/// </summary>
 	public int			FrameCount;
 	protected float timer;
-	protected int				_current;
+	protected int				_current = -1;
 	protected string[]			FrameNames;
 	protected bool	forward = true;
 	/// <summary>

@@ -155,6 +155,17 @@ public class AtlasTests
 	}
 
 	[Fact]
+	public void ReelShowsItsFirstFrameFromTheStart()
+	{
+		GameHarness game = new GameHarness();
+		game.Run("wait 1");
+		EngineHost.LoadScene("008_Archive");
+		EngineHost.RunFrame(0.01f);
+
+		Assert.Equal("Reel00000", Reel().TargetRenderer.material.mainTexture.name);
+	}
+
+	[Fact]
 	public void OneShotStopsOnItsLastFrameAndSwitchesItselfOffUnlessToldNotTo()
 	{
 		StartInTheArchive();
