@@ -57,6 +57,15 @@ public class HOTests
 	}
 
 	[Fact]
+	public void ToolHeldOverTheFadingMarkInItsSlotTakesItOnce()
+	{
+		GameHarness game = StartInStation();
+		game.Run("click Fingerprint", "click ItemFingerprint", "wait 1.8", "click Print", "click Print", "wait 2");
+		game.Run("click Back", "wait 2");
+		Assert.Equal("ItemFingerprint;", HOSaves(game).FindValue("Taken"));
+	}
+
+	[Fact]
 	public void MagnifierMarksTheZoomThatClosesOnceEmptied()
 	{
 		GameHarness game = StartInStation();
@@ -71,6 +80,17 @@ public class HOTests
 		Assert.Null(HostCommands.FindSprite("Suitcase"));
 		game.Run("click Magnifier", "click 450 450");
 		Assert.Equal(TextBase.GetText("HOSCREEN_02_F"), Blackbar.Text);
+	}
+
+	[Fact]
+	public void OpeningAZoomPutsDownTheHeldItemAndItsBackCatchesClicksBesideIt()
+	{
+		GameHarness game = StartInStation();
+		game.Run("click ItemLamp", "wait 3", "click Lamp", "click Suitcase", "wait 0.5");
+		Assert.Equal(HOScreen.HOState.Empty, HOScreen.HOMaster.State);
+		game.Run("click Lamp", "click ItemMap", "wait 3");
+		Assert.NotNull(HostCommands.FindSprite("ItemMap"));
+		Assert.Null(GameMaster.CurrentZoom);
 	}
 
 	[Fact]
