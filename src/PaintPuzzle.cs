@@ -185,10 +185,8 @@ public class PaintPuzzle : PuzzleBase
         mouseX /= (float)DotXSize;
         mouseY /= (float)DotYSize;
 
-        // Casting truncates toward zero, so a position up to a half dot left of or above the grid
-        // still maps to 0.
-        gridX = (int)mouseX;
-        gridY = -(int)mouseY;
+        gridX = (int)System.Math.Floor(mouseX);
+        gridY = (int)System.Math.Floor(-mouseY);
 
         if (gridX < 0 || gridX >= DotsWidth)
             return false;

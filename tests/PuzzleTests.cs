@@ -170,8 +170,9 @@ public class PuzzleTests
 	public void PaintTakesStraightMovesFromAStartDotMergesALineAndWinsDrawnBackwards()
 	{
 		GameHarness game = StartIn("010_PaintPuzzle");
-		// Not a start dot; then a start dot; then a move neither straight nor diagonal.
-		game.Run(Dot(2, 2), Dot(0, 4), Dot(1, 2));
+		// A point off the grid less than half a dot left of and above 0:0, then a dot; not a start
+		// dot; then a start dot; then a move neither straight nor diagonal.
+		game.Run("click 356 540", Dot(4, 0), Dot(2, 2), Dot(0, 4), Dot(1, 2));
 		Assert.Equal(0, Strokes());
 
 		game.Run(Dot(2, 4), Dot(4, 4));
