@@ -119,9 +119,9 @@ public class PipesPuzzle : PuzzleBase
         CurrentCount[i]++;
 
 
-        // The extra -1 accounts for the piece the selector's own ItemCount handling already took
-        // off; e.g. total 3, placed 1 gives 1.
-        Selectors[i].ItemCount = TotalCount[i] - CurrentCount[i] - 1;
+        // While a piece of this type is held, one more is off the stock; e.g. total 3, placed 1
+        // gives 1 then, and 2 when the saved placements are replayed.
+        Selectors[i].ItemCount = TotalCount[i] - CurrentCount[i] - (HeldPipe == pipe.PipeType ? 1 : 0);
 
 
         // When the last pipe of a type goes in, its selector is disabled and the held piece

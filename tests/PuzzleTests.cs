@@ -199,6 +199,8 @@ public class PuzzleTests
 		GameMaster.LoadScene("011_PipesPuzzle");
 		game.Run("wait 1.5");
 		Assert.Equal(1, Seen("Placed"));
+		// One fatlong pipe is left in stock, beside the one of each other type.
+		Assert.Equal(6, Seen("Stock0"));
 
 		game.Run("click Select_fatlong", "click PipeB", "click Select_thinshort", "click PipeC", "wait 0.1");
 		Assert.True(Puzzle<PipesPuzzle>().Finished);
