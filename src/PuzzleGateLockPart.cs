@@ -43,7 +43,7 @@ public class PuzzleGateLockPart : ScreenObject
 
 	public override void OnMouseClick (Sprite sprite, float x, float y)
 	{
-		if(rotating) {
+		if(rotating || PuzzleMaster.Finished) {
 			return;
 		}
 		// Each click turns two sixths (120 degrees), so a part only ever rests at Rotation 2, 4 or

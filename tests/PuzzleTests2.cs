@@ -141,6 +141,11 @@ public class PuzzleTests2
 		Assert.Contains("sprite Unlocked", look);
 		Assert.DoesNotContain("sprite Locked", look);
 		Assert.Contains("text TextMesh: The gate lock opens.", look);
+
+		// Opened, its parts no longer turn.
+		game.Run("wait 3", "click PartLeft", "wait 1");
+		Assert.Contains("sprite Unlocked", HostCommands.Look());
+		Assert.DoesNotContain("sprite Locked", HostCommands.Look());
 	}
 
 	[Fact]
