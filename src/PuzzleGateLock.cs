@@ -121,7 +121,7 @@ public class PuzzleGateLock : PuzzleBase {
 		
 	protected override void Update () {
 		base.Update();
-		if (!Running)
+		if (!Running || !GameMaster.PuzzleActive)
 			return;
 		
 		// The tutorial shows once per session, the first time the hint value goes above 0.1.

@@ -24,6 +24,9 @@ public class ReachTests
 	public void WalkFromThePlatformThroughTheOfficeAndTheHallToAPuzzleAndBack()
 	{
 		GameHarness game = WalkToTheHall();
+		// Left unsolved, the gate lock keeps its tutorial out of the hall.
+		game.Run("click ToGateLock", "wait 1.5", "click ToHall", "wait 1.5");
+		Assert.False(TutorialWindow.IsActive);
 		game.Run("click ToGateLock", "wait 1.5");
 		Assert.Equal("015_GateLockPuzzle", Application.loadedLevelName);
 		Assert.True(GameMaster.PuzzleActive);
