@@ -265,6 +265,7 @@ public class IQTest : PuzzleBase {
 			}
 		}
 
+		SetRandomValue();
 		// Calls the base StartPuzzle directly, since the override would reset the loaded progress.
 		base.StartPuzzle();
 		UpdateAlpha();

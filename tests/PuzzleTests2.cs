@@ -253,16 +253,26 @@ public class PuzzleTests2
 	}
 
 	[Fact]
-	public void IQKeepsRightAnswersAfterContinue()
+	public void IQKeepsRightAnswersAfterContinueAndAsksANewQuestion()
 	{
 		GameHarness game = StartIn("017_IQTest");
-		game.Run("click " + IQChoice(true), "wait 1.5");
-		game.Run("click " + IQChoice(true), "wait 1.5");
-		game = QuitAndContinue(game);
+		string answered = string.Empty;
+		for (int i = 0; i < 4; i++)
+		{
+			answered += Find<IQIcon>("Icon0").Text + ";";
+			game.Run("click " + IQChoice(true), "wait 1.5");
+		}
+		// Each question's first value differs from the others'. With four of the six answered, a
+		// question picked as if none were would be an old one two times in three.
+		for (int i = 0; i < 3; i++)
+		{
+			game = QuitAndContinue(game);
+			Assert.DoesNotContain(Find<IQIcon>("Icon0").Text + ";", answered);
+		}
 
 		IQTest test = UnityEngine.Object.FindObjectOfType<IQTest>();
-		Assert.Equal(2, test.TotalCount);
-		Assert.Equal(0.7f, test.EngineerAlpha.SpriteColor.a, 3);
+		Assert.Equal(4, test.TotalCount);
+		Assert.Equal(0.4f, test.EngineerAlpha.SpriteColor.a, 3);
 		Assert.True(GameMaster.PuzzleActive);
 	}
 
