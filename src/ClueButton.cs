@@ -87,11 +87,10 @@ public class ClueButton : ScreenObject
             currentSprite = AniSprite;
             Effect.IsEnabled = false;
         }
-        // Every digit sprite ends up hidden, whatever the count.
-        count = Mathf.Clamp(count, count, 9);
+        count = Mathf.Clamp(count, 0, 9);
         for (int i = 0; i < 10; i++)
         {            
-            Numbers[i].Hidden = true;
+            Numbers[i].Hidden = count == 0 || i != count;
         }
     }
     

@@ -136,6 +136,7 @@ public class ClueMapTests
 		HoldFirstClue(game);
 		game.Run("click 260 520", "wait 0.5");
 		Assert.Equal(0, GameMaster.Instance.UnassignedClues);
+		Assert.Null(HostCommands.FindSprite("0"));
 
 		game.Run("move 500 30", "wait 1.5", "click ClueButton", "wait 1.5");
 		Assert.Equal("002_Dock", Application.loadedLevelName);
@@ -162,6 +163,7 @@ public class ClueMapTests
 		Assert.Equal(1, GameMaster.Instance.UnassignedClues);
 		game.Run("wait 0.2");
 		Assert.NotNull(HostCommands.FindSprite("ClueButton"));
+		Assert.NotNull(HostCommands.FindSprite("1"));
 	}
 
 	// J20
