@@ -120,6 +120,8 @@ public class PuzzleTests
 		game.Run("click Lid", "wait 0.6");
 		Assert.True(GameMaster.PuzzleActive);
 		Assert.Equal(0, Seen("LIGHT"));
+		// CircleA's start turn brought an icon onto its bottom slot.
+		Assert.Contains("sprite Dark [592,264 40x40]", HostCommands.Look());
 
 		game.Run("click 412 450", "wait 0.5");
 		Assert.True(Puzzle<PuzzleRotator>().Finished);

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's Transform: parent, children, local position, scale and Euler
 // angles. The world position is the parent's world position plus the parent's world scale times
-// the local position (rotation is ignored there); setting the parent keeps the world position,
-// scale and angles. Enumerating a Transform gives its children.
+// the local position, turned by the parent's world angle about z; setting the parent keeps the
+// world position, scale and angles. Enumerating a Transform gives its children.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -41,7 +41,7 @@ namespace UnityEngine
 				}
 				Vector3 p = parentTransform.position;
 				Vector3 s = parentTransform.WorldScale;
-				return new Vector3(p.x + s.x * localPos.x, p.y + s.y * localPos.y, p.z + s.z * localPos.z);
+				return p + Turn(new Vector3(s.x * localPos.x, s.y * localPos.y, s.z * localPos.z), parentTransform.WorldEuler.z);
 			}
 			set
 			{
@@ -50,9 +50,9 @@ namespace UnityEngine
 					localPos = value;
 					return;
 				}
-				Vector3 p = parentTransform.position;
 				Vector3 s = parentTransform.WorldScale;
-				localPos = new Vector3(Divide(value.x - p.x, s.x), Divide(value.y - p.y, s.y), Divide(value.z - p.z, s.z));
+				Vector3 d = Turn(value - parentTransform.position, -parentTransform.WorldEuler.z);
+				localPos = new Vector3(Divide(d.x, s.x), Divide(d.y, s.y), Divide(d.z, s.z));
 			}
 		}
 
@@ -190,6 +190,15 @@ namespace UnityEngine
 		private static float Divide(float a, float b)
 		{
 			return b == 0f ? 0f : a / b;
+		}
+
+		/// <summary>The vector turned by the angle (degrees) about z.</summary>
+		private static Vector3 Turn(Vector3 v, float degrees)
+		{
+			double a = degrees * System.Math.PI / 180.0;
+			double cos = System.Math.Cos(a);
+			double sin = System.Math.Sin(a);
+			return new Vector3((float)(v.x * cos - v.y * sin), (float)(v.x * sin + v.y * cos), v.z);
 		}
 
 		private static float WrapAngle(float a)
