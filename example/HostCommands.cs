@@ -184,17 +184,43 @@ public class HostCommands
 	}
 
 	/// <summary>
-	/// What a player would see: each visible sprite with its object's name and screen rectangle,
-	/// nearest first, and each visible text.
+	/// The camera that draws the object's layer: the GUI camera the HUD, the zoom camera the zoom
+	/// layer, the location camera the rest.
+	/// </summary>
+	protected static Camera DrawingCamera(GameObject go)
+	{
+		if (go.layer == LayerMask.NameToLayer("HUD"))
+		{
+			return SceneCamera.Instance.GUICamera;
+		}
+		if (go.layer == LayerMask.NameToLayer("ZoomLayer"))
+		{
+			return SceneCamera.Instance.ZoomCamera;
+		}
+		return SceneCamera.Instance.LocationCamera;
+	}
+
+	/// <summary>
+	/// What a player would see: the image effects that are on, each visible sprite with its
+	/// object's name and screen rectangle (through the camera that draws it), nearest first, and
+	/// each visible text.
 	/// </summary>
 	public static string Look()
 	{
 		System.Text.StringBuilder sb = new System.Text.StringBuilder();
+		SceneCamera cameras = SceneCamera.Instance;
+		string effects = (cameras.blurEffect.enabled ? " blur" : "") + (cameras.sepiaEffect.enabled ? " sepia" : "") +
+			(cameras.noiseEffect.enabled ? " noise" : "");
+		if (effects.Length > 0)
+		{
+			sb.AppendLine("effects" + effects);
+		}
 		foreach (Sprite sprite in VisibleSprites())
 		{
 			Rect r = sprite.ScreenRectangle;
-			Vector3 min = SceneCamera.Instance.ToScreenSpace(new Vector3(r.xMin, r.yMin, 0f));
-			Vector3 max = SceneCamera.Instance.ToScreenSpace(new Vector3(r.xMax, r.yMax, 0f));
+			Camera camera = DrawingCamera(sprite.gameObject);
+			Vector3 min = camera.WorldToScreenPoint(new Vector3(r.xMin, r.yMin, 0f));
+			Vector3 max = camera.WorldToScreenPoint(new Vector3(r.xMax, r.yMax, 0f));
 			if (sprite.IsArea || sprite.SpriteColor.a <= 0f || !OnScreen(min, max))
 			{
 				continue;
@@ -205,8 +231,9 @@ public class HostCommands
 		foreach (TextMesh text in UnityEngine.Object.FindObjectsOfType<TextMesh>())
 		{
 			Bounds b = text.GetComponent<Renderer>().bounds;
+			Camera camera = DrawingCamera(text.gameObject);
 			if (!string.IsNullOrEmpty(text.text) && text.color.a > 0f &&
-				OnScreen(SceneCamera.Instance.ToScreenSpace(b.min), SceneCamera.Instance.ToScreenSpace(b.max)))
+				OnScreen(camera.WorldToScreenPoint(b.min), camera.WorldToScreenPoint(b.max)))
 			{
 				sb.AppendLine("text " + text.name + ": " + text.text.Trim().Replace("\n", " / "));
 			}

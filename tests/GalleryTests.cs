@@ -51,6 +51,8 @@ public class GalleryTests
 		AssertCameraAt(700f, 480f, 192f);
 		Assert.True(SceneCamera.Instance.sepiaEffect.enabled);
 		Assert.True(SceneCamera.Instance.noiseEffect.enabled);
+		Assert.StartsWith("effects sepia noise", HostCommands.Look());
+		Assert.Contains("sprite Painting [292,224 440x320]", HostCommands.Look());
 
 		game.Run("wait 2");
 		AssertCameraAt(512f, 384f, 384f);
