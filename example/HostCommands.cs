@@ -202,8 +202,8 @@ public class HostCommands
 
 	/// <summary>
 	/// What a player would see: the image effects that are on, each visible sprite with its
-	/// object's name and screen rectangle (through the camera that draws it), nearest first, and
-	/// each visible text.
+	/// object's name and screen rectangle (through the camera that draws it), nearest first, each
+	/// visible text and each label of the last GUI pass.
 	/// </summary>
 	public static string Look()
 	{
@@ -237,6 +237,10 @@ public class HostCommands
 			{
 				sb.AppendLine("text " + text.name + ": " + text.text.Trim().Replace("\n", " / "));
 			}
+		}
+		foreach (string label in EngineHost.GuiLabels)
+		{
+			sb.AppendLine("label " + label.Trim().Replace("\n", " / "));
 		}
 		return sb.ToString();
 	}

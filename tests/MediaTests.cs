@@ -57,8 +57,7 @@ public class MediaTests
 	}
 
 	/// <summary>
-	/// The subtitle text the movie player shows now (it draws it with the immediate-mode GUI, which
-	/// keeps nothing to look at); null without a player.
+	/// The subtitle text the movie player shows now; null without a player.
 	/// </summary>
 	protected static string Subtitle
 	{
@@ -94,6 +93,7 @@ public class MediaTests
 		game.Run("click Projector", "wait 1");
 		Assert.True(FSMoviePlayer.IsPlaying);
 		Assert.Equal(TextBase.GetText("STUDIO_Reel_01"), Subtitle);
+		Assert.Contains("label " + TextBase.GetText("STUDIO_Reel_01"), HostCommands.Look());
 		Assert.False(SceneCamera.Instance.LocationCamera.enabled);
 
 		game.Run("wait 1");

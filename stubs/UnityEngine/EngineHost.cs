@@ -15,6 +15,7 @@ namespace UnityEngine
 		public static string SavePath;
 
 		private static List<string> guiPressed = new List<string>();
+		private static List<string> guiLabels = new List<string>();
 
 		public static void SetScreenSize(int width, int height)
 		{
@@ -34,6 +35,7 @@ namespace UnityEngine
 			World.Reset();
 			Input.Reset();
 			guiPressed.Clear();
+			guiLabels.Clear();
 		}
 
 		public static void SetMousePosition(float x, float y)
@@ -78,10 +80,22 @@ namespace UnityEngine
 			return guiPressed.Contains(label);
 		}
 
+		/// <summary>The texts GUI/GUILayout.Label drew in the last frame's OnGUI pass, in order.</summary>
+		public static List<string> GuiLabels
+		{
+			get { return guiLabels; }
+		}
+
+		internal static void DrawGuiLabel(string text)
+		{
+			guiLabels.Add(text);
+		}
+
 		/// <summary>One frame: a pending level load, engine ticks, Start, Update, coroutines, LateUpdate,
 		/// OnGUI, end-of-frame coroutines, then what Destroy marked; then this frame's input is cleared.</summary>
 		public static void RunFrame(float deltaTime)
 		{
+			guiLabels.Clear();
 			World.RunFrame(deltaTime);
 			Input.EndFrame();
 			guiPressed.Clear();

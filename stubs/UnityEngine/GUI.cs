@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine's immediate-mode GUI: draws and keeps nothing; Button answers
-// true for the label the host pressed this frame (EngineHost.PressGuiButton).
+// Stand-in for the Unity engine's immediate-mode GUI: draws nothing; Label keeps its text for the
+// host (EngineHost.GuiLabels); Button answers true for the label the host pressed this frame
+// (EngineHost.PressGuiButton).
 namespace UnityEngine
 {
 	public static class GUI
@@ -27,10 +28,12 @@ namespace UnityEngine
 
 		public static void Label(Rect position, string text)
 		{
+			EngineHost.DrawGuiLabel(text);
 		}
 
 		public static void Label(Rect position, string text, GUIStyle style)
 		{
+			EngineHost.DrawGuiLabel(text);
 		}
 	}
 }

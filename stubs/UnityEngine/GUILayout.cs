@@ -1,6 +1,6 @@
-// Stand-in for the Unity engine's automatic-layout immediate-mode GUI: draws and keeps nothing.
-// Button, Toggle and SelectionGrid answer for the label the host pressed this frame
-// (EngineHost.PressGuiButton), matched exactly.
+// Stand-in for the Unity engine's automatic-layout immediate-mode GUI: draws nothing; Label keeps
+// its text for the host (EngineHost.GuiLabels). Button, Toggle and SelectionGrid answer for the
+// label the host pressed this frame (EngineHost.PressGuiButton), matched exactly.
 namespace UnityEngine
 {
 	public static class GUILayout
@@ -35,10 +35,12 @@ namespace UnityEngine
 
 		public static void Label(string text, params GUILayoutOption[] options)
 		{
+			EngineHost.DrawGuiLabel(text);
 		}
 
 		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options)
 		{
+			EngineHost.DrawGuiLabel(text);
 		}
 
 		public static void BeginArea(Rect screenRect)
