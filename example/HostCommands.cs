@@ -202,8 +202,8 @@ public class HostCommands
 
 	/// <summary>
 	/// What a player would see: the image effects that are on, each visible sprite with its
-	/// object's name and screen rectangle (through the camera that draws it), nearest first, each
-	/// visible text and each label of the last GUI pass.
+	/// object's name, screen rectangle (through the camera that draws it) and texture, nearest
+	/// first, each visible text and each label of the last GUI pass.
 	/// </summary>
 	public static string Look()
 	{
@@ -225,8 +225,8 @@ public class HostCommands
 			{
 				continue;
 			}
-			sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "sprite {0} [{1:0},{2:0} {3:0}x{4:0}]",
-				sprite.name, min.x, min.y, max.x - min.x, max.y - min.y));
+			sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "sprite {0} [{1:0},{2:0} {3:0}x{4:0}]{5}",
+				sprite.name, min.x, min.y, max.x - min.x, max.y - min.y, TextureName(sprite)));
 		}
 		foreach (TextMesh text in UnityEngine.Object.FindObjectsOfType<TextMesh>())
 		{
@@ -243,6 +243,24 @@ public class HostCommands
 			sb.AppendLine("label " + label.Trim().Replace("\n", " / "));
 		}
 		return sb.ToString();
+	}
+
+	/// <summary>
+	/// " " and the name of the texture the sprite draws: the one on its renderer (a streamed
+	/// sprite's frame), else its texture region or whole texture; empty for none.
+	/// </summary>
+	protected static string TextureName(Sprite sprite)
+	{
+		Renderer renderer = sprite.GetComponent<Renderer>();
+		if (renderer != null && renderer.material.mainTexture != null)
+		{
+			return " " + renderer.material.mainTexture.name;
+		}
+		if (sprite.spriteTexture != null)
+		{
+			return " " + sprite.spriteTexture.name;
+		}
+		return sprite.FullTexture != null ? " " + sprite.FullTexture.name : "";
 	}
 
 	protected static bool OnScreen(Vector3 min, Vector3 max)

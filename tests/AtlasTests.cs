@@ -78,7 +78,8 @@ public class AtlasTests
 		string shown = Reel().TargetRenderer.material.mainTexture.name;
 		game.Run("wait 0.3");
 
-		Assert.Contains("sprite Ledger [380,190 40x20]", HostCommands.Look());
+		Assert.Contains("sprite Ledger [380,190 40x20] Ledger", HostCommands.Look());
+		Assert.Contains("sprite Reel [432,460 160x120] " + Reel().TargetRenderer.material.mainTexture.name, HostCommands.Look());
 		Assert.Contains(ledger, ledger.Sheet.ContainedTextures);
 		Assert.Equal(new Rect(0f, 0f, 40f, 20f), new Rect(ledger.u0 * ledger.Sheet.Width, ledger.v0 * ledger.Sheet.Height,
 			(ledger.u1 - ledger.u0) * ledger.Sheet.Width, (ledger.v1 - ledger.v0) * ledger.Sheet.Height));
