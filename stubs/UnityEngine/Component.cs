@@ -49,11 +49,6 @@ namespace UnityEngine
 			return owner.GetComponentInChildren<T>();
 		}
 
-		public T[] GetComponentsInChildren<T>() where T : Component
-		{
-			return owner.GetComponentsInChildren<T>(false);
-		}
-
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
 		{
 			return owner.GetComponentsInChildren<T>(includeInactive);

@@ -35,7 +35,7 @@ namespace UnityEngine
 					longest = lines[i].Length;
 				}
 			}
-			Vector3 scale = WorldScale();
+			Vector3 scale = transform.WorldScale;
 			float lineHeight = (fontSize == 0 ? DefaultFontSize : fontSize) * characterSize * 0.1f;
 			float width = longest * lineHeight * CharacterWidth * Mathf.Abs(scale.x);
 			float height = lines.Length * lineHeight * Mathf.Abs(scale.y);
@@ -63,19 +63,6 @@ namespace UnityEngine
 				center.y += height * 0.5f;
 			}
 			return new Bounds(center, new Vector3(width, height, 0f));
-		}
-
-		private Vector3 WorldScale()
-		{
-			Vector3 scale = new Vector3(1f, 1f, 1f);
-			Transform t = transform;
-			while (t != null)
-			{
-				Vector3 s = t.localScale;
-				scale = new Vector3(scale.x * s.x, scale.y * s.y, scale.z * s.z);
-				t = t.parent;
-			}
-			return scale;
 		}
 	}
 }

@@ -52,7 +52,6 @@ namespace UnityEngine
 			return Pixels[y * textureWidth + x];
 		}
 
-		/// <summary>A copy of every pixel, row by row from the bottom.</summary>
 		/// <summary>Sets one pixel; coordinates outside the texture are ignored.</summary>
 		public void SetPixel(int x, int y, Color color)
 		{
