@@ -184,34 +184,83 @@ public class HostCommands
 	}
 
 	/// <summary>
-	/// What a player would see: each visible sprite with its object's name and screen rectangle,
-	/// nearest first, and each visible text.
+	/// The camera that draws the object's layer: the GUI camera the HUD, the zoom camera the zoom
+	/// layer, the location camera the rest.
+	/// </summary>
+	protected static Camera DrawingCamera(GameObject go)
+	{
+		if (go.layer == LayerMask.NameToLayer("HUD"))
+		{
+			return SceneCamera.Instance.GUICamera;
+		}
+		if (go.layer == LayerMask.NameToLayer("ZoomLayer"))
+		{
+			return SceneCamera.Instance.ZoomCamera;
+		}
+		return SceneCamera.Instance.LocationCamera;
+	}
+
+	/// <summary>
+	/// What a player would see: the image effects that are on, each visible sprite with its
+	/// object's name, screen rectangle (through the camera that draws it) and texture, nearest
+	/// first, each visible text and each label of the last GUI pass.
 	/// </summary>
 	public static string Look()
 	{
 		System.Text.StringBuilder sb = new System.Text.StringBuilder();
+		SceneCamera cameras = SceneCamera.Instance;
+		string effects = (cameras.blurEffect.enabled ? " blur" : "") + (cameras.sepiaEffect.enabled ? " sepia" : "") +
+			(cameras.noiseEffect.enabled ? " noise" : "");
+		if (effects.Length > 0)
+		{
+			sb.AppendLine("effects" + effects);
+		}
 		foreach (Sprite sprite in VisibleSprites())
 		{
 			Rect r = sprite.ScreenRectangle;
-			Vector3 min = SceneCamera.Instance.ToScreenSpace(new Vector3(r.xMin, r.yMin, 0f));
-			Vector3 max = SceneCamera.Instance.ToScreenSpace(new Vector3(r.xMax, r.yMax, 0f));
+			Camera camera = DrawingCamera(sprite.gameObject);
+			Vector3 min = camera.WorldToScreenPoint(new Vector3(r.xMin, r.yMin, 0f));
+			Vector3 max = camera.WorldToScreenPoint(new Vector3(r.xMax, r.yMax, 0f));
 			if (sprite.IsArea || sprite.SpriteColor.a <= 0f || !OnScreen(min, max))
 			{
 				continue;
 			}
-			sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "sprite {0} [{1:0},{2:0} {3:0}x{4:0}]",
-				sprite.name, min.x, min.y, max.x - min.x, max.y - min.y));
+			sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "sprite {0} [{1:0},{2:0} {3:0}x{4:0}]{5}",
+				sprite.name, min.x, min.y, max.x - min.x, max.y - min.y, TextureName(sprite)));
 		}
 		foreach (TextMesh text in UnityEngine.Object.FindObjectsOfType<TextMesh>())
 		{
 			Bounds b = text.GetComponent<Renderer>().bounds;
+			Camera camera = DrawingCamera(text.gameObject);
 			if (!string.IsNullOrEmpty(text.text) && text.color.a > 0f &&
-				OnScreen(SceneCamera.Instance.ToScreenSpace(b.min), SceneCamera.Instance.ToScreenSpace(b.max)))
+				OnScreen(camera.WorldToScreenPoint(b.min), camera.WorldToScreenPoint(b.max)))
 			{
 				sb.AppendLine("text " + text.name + ": " + text.text.Trim().Replace("\n", " / "));
 			}
 		}
+		foreach (string label in EngineHost.GuiLabels)
+		{
+			sb.AppendLine("label " + label.Trim().Replace("\n", " / "));
+		}
 		return sb.ToString();
+	}
+
+	/// <summary>
+	/// " " and the name of the texture the sprite draws: the one on its renderer (a streamed
+	/// sprite's frame), else its texture region or whole texture; empty for none.
+	/// </summary>
+	protected static string TextureName(Sprite sprite)
+	{
+		Renderer renderer = sprite.GetComponent<Renderer>();
+		if (renderer != null && renderer.material.mainTexture != null)
+		{
+			return " " + renderer.material.mainTexture.name;
+		}
+		if (sprite.spriteTexture != null)
+		{
+			return " " + sprite.spriteTexture.name;
+		}
+		return sprite.FullTexture != null ? " " + sprite.FullTexture.name : "";
 	}
 
 	protected static bool OnScreen(Vector3 min, Vector3 max)
