@@ -159,6 +159,17 @@ public class GalleryTests
 	}
 
 	[Fact]
+	public void StartWindowKeepsTheClickFromTheSceneUntilAnswered()
+	{
+		GameHarness game = InTheGallery();
+		game.Run("click Guestbook", "wait 0.5", "click ToHall", "wait 2");
+		Assert.Equal("007_Gallery", Application.loadedLevelName);
+
+		game.Run("click buttonyes", "wait 0.5");
+		Assert.Contains("text TextMesh: " + TextBase.GetText("GALLERY_Welcome"), HostCommands.Look());
+	}
+
+	[Fact]
 	public void TutorialOpenedOverAnotherWaitsForTheClickThatClosesIt()
 	{
 		GameHarness game = InTheGallery();
