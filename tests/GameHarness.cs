@@ -3,6 +3,11 @@ using System.IO;
 using System.Reflection;
 using System.Reflection.Emit;
 using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+using Xunit.Sdk;
+
+[assembly: TestFramework("GameHarness+Framework", "Tests")]
 
 /// <summary>
 /// Starts the game as the example does, in a fresh save folder (or a given one, to start again on
@@ -15,9 +20,29 @@ public class GameHarness
 	protected HostCommands host = new HostCommands();
 
 	/// <summary>
-	/// This test process's folder of fresh save folders, removed when the process ends.
+	/// This test process's folder of fresh save folders, removed when the test run is done.
 	/// </summary>
 	protected static readonly string TempRoot = MakeTempRoot();
+
+	/// <summary>
+	/// xunit's framework, removing TempRoot at the end of the run: the test host is killed about
+	/// 0.1 s after the run, too soon for a clean-up at process exit.
+	/// </summary>
+	public class Framework : XunitTestFramework, IDisposable
+	{
+		public Framework(IMessageSink messageSink) : base(messageSink)
+		{
+		}
+
+		public new void Dispose()
+		{
+			if (Directory.Exists(TempRoot))
+			{
+				Directory.Delete(TempRoot, true);
+			}
+			base.Dispose();
+		}
+	}
 
 	public GameHarness() : this(Path.Combine(TempRoot, Guid.NewGuid().ToString("N")))
 	{
@@ -25,15 +50,7 @@ public class GameHarness
 
 	protected static string MakeTempRoot()
 	{
-		string root = Path.Combine(Path.GetTempPath(), "gametest_" + Environment.ProcessId);
-		AppDomain.CurrentDomain.ProcessExit += delegate
-		{
-			if (Directory.Exists(root))
-			{
-				Directory.Delete(root, true);
-			}
-		};
-		return root;
+		return Path.Combine(Path.GetTempPath(), "gametest_" + Environment.ProcessId);
 	}
 
 	public GameHarness(string saveFolder)
