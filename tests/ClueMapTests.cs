@@ -283,6 +283,10 @@ public class ClueMapTests
 		game.Run("click PlayButton", "wait 0.5");
 		Assert.Contains("You already finished the game", HostCommands.Look());
 		Assert.Equal("MainMenu", Application.loadedLevelName);
+
+		// Saved again, the flag stays one node.
+		game.Run("quit");
+		Assert.Single(game.Save.Nodes, delegate(XMLNode node) { return node.Name == "GAMEFINISHED"; });
 	}
 
 	[Fact]
@@ -296,16 +300,6 @@ public class ClueMapTests
 		game.Run("wait 1", "click PlayButton", "wait 2");
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 		Assert.Contains("You already finished the game", HostCommands.Look());
-	}
-
-	[Fact]
-	public void FinishedGameIsOneNodeHoweverOftenItIsSaved()
-	{
-		GameHarness game = NewGame();
-		GoTo(game, "099_Ending");
-		game.Run("click Train", "wait 3.5", "quit");
-
-		Assert.Single(game.Save.Nodes, delegate(XMLNode node) { return node.Name == "GAMEFINISHED"; });
 	}
 
 	[Fact]

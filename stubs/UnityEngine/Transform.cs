@@ -195,10 +195,9 @@ namespace UnityEngine
 		/// <summary>The vector turned by the angle (degrees) about z.</summary>
 		private static Vector3 Turn(Vector3 v, float degrees)
 		{
-			double a = degrees * System.Math.PI / 180.0;
-			double cos = System.Math.Cos(a);
-			double sin = System.Math.Sin(a);
-			return new Vector3((float)(v.x * cos - v.y * sin), (float)(v.x * sin + v.y * cos), v.z);
+			float cos = Mathf.Cos(degrees * Mathf.Deg2Rad);
+			float sin = Mathf.Sin(degrees * Mathf.Deg2Rad);
+			return new Vector3(v.x * cos - v.y * sin, v.x * sin + v.y * cos, v.z);
 		}
 
 		private static float WrapAngle(float a)
