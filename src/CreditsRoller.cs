@@ -77,6 +77,7 @@ public class CreditsRoller : ScreenObject
                     if (roll)
                     {
                         CloseCredits();
+                        return;
                     }
                 }
             }

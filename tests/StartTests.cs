@@ -143,9 +143,12 @@ public class StartTests
 		game.Run("wait 1", "click CreditsButton", "wait 1");
 		Assert.Contains("Design", HostCommands.Look());
 		Assert.False(Menu.MainButtons.IsEnabled);
+		int ends = 0;
+		Menu.Credits.OnCreditsEnd += () => ends++;
 
 		game.Run("wait 20");
 		Assert.True(Menu.MainButtons.IsEnabled);
+		Assert.Equal(1, ends);
 		Assert.DoesNotContain("Thanks", HostCommands.Look());
 
 		game.Run("click CreditsButton", "wait 1");
