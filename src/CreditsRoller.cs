@@ -13,7 +13,7 @@ public class CreditsRoller : ScreenObject
     protected bool IsRolling;
     protected int currentTexts;
     private float[] currentHeight = new float[totalBlocks];
-    private float maxHeight;
+    private float[] maxHeight = new float[totalBlocks];
     private Vector3[] startPositions;
 
     public delegate void CreditsCallback();
@@ -54,7 +54,7 @@ public class CreditsRoller : ScreenObject
             // The blocks rise at 150 units per second. The x position of 850 is fixed.
             currentHeight[i] += Time.deltaTime * 150f;
             CreditBlock[i].localPosition = new Vector3(850, currentHeight[i], 0);
-            if (currentHeight[i] > maxHeight)
+            if (currentHeight[i] > maxHeight[i])
             {
                 // Once a block passes maxHeight it loads the next section index. When there are no
                 // more sections the block is turned off, and the roll ends once all three are off.
@@ -145,9 +145,9 @@ public class CreditsRoller : ScreenObject
 
         float hei = CreditsText[headerIndex].ScreenRectangle.height;
 
-        // maxHeight is shared by all blocks and set by the section loaded last. It is 960 plus
-        // that section's text height, so that section scrolls fully past before reuse.
-        maxHeight = 960 + hei;
+        // Each block's maxHeight is 960 plus the height of the section it holds, so that section
+        // scrolls fully past before the block is reused.
+        maxHeight[headerIndex] = 960 + hei;
 
         return true;
     }
