@@ -44,6 +44,7 @@ public class EyeAnimator : MonoBehaviour
 			if (EyeObjects == null)
 			{
 				Debug.LogWarning("Eye object not initialized yet for " + name, this);
+				return;
 			}
 			int state = (int) _current;
 			// Missing child objects stay null, so that state shows no eyes at all.
