@@ -54,11 +54,9 @@ public class MouthAnimator : MonoBehaviour {
 					state.Hidden = !newShown;
 				}
 			}
-			// This second pass runs after _current already equals value, so it fades out and then
-			// fades in the same sprite.
 			if (EnableBlending) {
 				// fade out last
-				Sprite last = MouthObjects[(int)_current];
+				Sprite last = MouthObjects[(int)oldState];
 				last.GetFader().FadeOut(BlendTime);
 					
 				_current = value;
