@@ -64,7 +64,7 @@ public class CharacterControl : GameCommand {
 			if (words[0] == "SetDelayedEmotion") {
 				type = controlType.SetDelayedEmotion;
 				// On a failed parse Timer stays zero and the command still compiles.
-				if (!float.TryParse(words[2], out Timer)) {
+				if (!float.TryParse(words[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out Timer)) {
 					Debug.LogError("Can't parse time string " + words[2]);
 				}
 			}
