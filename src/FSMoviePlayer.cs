@@ -145,9 +145,10 @@ public class FSMoviePlayer : MonoBehaviour
         {
             myMovie.Stop();
         }
-        // Cleared before Destroy, so the next Instance access builds a fresh player and a second
-        // StopVideo does nothing.
+        // Cleared and switched off before Destroy, so the next Instance access (in this frame too)
+        // builds a fresh player and a second StopVideo does nothing.
         _instance = null;
+        gameObject.SetActive(false);
         Destroy(gameObject);
         // The callback runs after _instance is cleared, so a handler that calls PlayVideo gets a
         // new player.
@@ -244,7 +245,7 @@ public class FSMoviePlayer : MonoBehaviour
             }
 
             // if movie is playing normally, and it's ending, shut down
-            if (myMovie != null && !myMovie.isPlaying)
+            else if (myMovie != null && !myMovie.isPlaying)
             {
                 StopVideo();
             }
@@ -256,11 +257,11 @@ public class FSMoviePlayer : MonoBehaviour
 
         if (minTimer < 0 && skippable && ShowSkipText)
         {
-            var defAlignment = GUI.skin.label.alignment;
-            GUI.skin.label.alignment = TextAnchor.UpperRight;
+            var defAlignment = subtitleStyle.alignment;
+            subtitleStyle.alignment = TextAnchor.UpperRight;
             // The skip text is drawn in a 200x40 box at the top-right corner.
             GUI.Label(new Rect(Screen.width - 200, 0, 200, 40), skipString, subtitleStyle);
-            GUI.skin.label.alignment = defAlignment;
+            subtitleStyle.alignment = defAlignment;
         }
 
         if (!string.IsNullOrEmpty(subTitleText) && ShowSubtitles)

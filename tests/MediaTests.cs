@@ -120,6 +120,16 @@ public class MediaTests
 	}
 
 	[Fact]
+	public void AVideoStartedWhenASkippedOneStopsKeepsPlaying()
+	{
+		GameHarness game = AtStudio();
+		game.Run("click Television", "wait 0.6");
+		FSMoviePlayer.Instance.OnStopVideo += delegate { FSMoviePlayer.PlayVideo("STUDIO_Reel", null, false); };
+		game.Run("key Space", "wait 0.1");
+		Assert.True(FSMoviePlayer.IsPlaying);
+	}
+
+	[Fact]
 	public void SubtitlesSwitchedOnMidLineShowFromTheNextLine()
 	{
 		GameHarness game = AtStudio();
