@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -292,6 +293,32 @@ public class MediaTests
 		{
 			Assert.False(source.isPlaying);
 		}
+	}
+
+	[Fact]
+	public void FractionsInScriptsReadTheSameUnderACommaLocale()
+	{
+		GameHarness game = AtStudio();
+		ScreenMaster screen = ScreenMaster.GetCurrentMainScreen();
+		GameCommands.Compiler cc = new GameCommands.Compiler(screen);
+		GameCommands.CodeClass code;
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			code = cc.Compile(screen.GetComponentInChildren<ScreenObject>(), "event Test\nSetVideoVolume 0.5\nPlayMusic StudioTheme\nPauseMusic\nFadeInMusic 0.5 1.5\nend");
+			cc.RunPostCompileTasks();
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
+		code.FireEvent("Test");
+		game.Run("wait 1");
+		Assert.Equal(0.5f, FSMoviePlayer.AudioTrackVolume);
+		Assert.True(Music.isPlaying);
+		game.Run("wait 1.5");
+		Assert.Equal(0.42f, Music.volume, 3);
 	}
 
 	#endregion

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using GameCommands;
 using UnityEngine;
@@ -135,6 +136,29 @@ public class ScriptTests
 		Assert.DoesNotContain("of Engine", log);
 		Assert.True(Find("Engine").GetComponent<Animator>().enabled);
 		Assert.True(GameMaster.EvalTrigger("BoatReady"));
+	}
+
+	[Fact]
+	public void FractionalRotationReadsTheSameUnderACommaLocale()
+	{
+		string log;
+		GameHarness game = StartScriptTest(out log);
+		Compiler cc = new Compiler(ScreenMaster.GetCurrentMainScreen());
+		CodeClass code;
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			code = cc.Compile(Find("Box"), "event Turn\nWaitRotation self 22.5 0.25\nend");
+			cc.RunPostCompileTasks();
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
+		code.FireEvent("Turn");
+		game.Run("wait 0.5");
+		Assert.Equal(22.5f, Find("Box").transform.localEulerAngles.z, 2);
 	}
 
 	[Fact]

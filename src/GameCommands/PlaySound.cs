@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 namespace GameCommands
@@ -137,11 +138,10 @@ namespace GameCommands
                     return;
                 case "FadeInMusic":
                     type = SoundType.MusicFadeIn;
-                    // TryParse uses the current culture here, unlike WaitSeconds, which parses
-                    // with the invariant culture.
-                    if (!Single.TryParse(words[1], out timer1))
+                    // Parsed with the invariant culture, as WaitSeconds does.
+                    if (!Single.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out timer1))
                         Debug.LogError("Can't parse " + words[1] + " as float - line " + cc.currentLineIndex);
-                    if (!Single.TryParse(words[2], out timer2))
+                    if (!Single.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out timer2))
                         Debug.LogError("Can't parse " + words[2] + " as float - line " + cc.currentLineIndex);
                     return;
                 case "PlaySoundBatch":

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 namespace GameCommands
@@ -75,10 +76,10 @@ namespace GameCommands
             if (Target == null)
                 Debug.LogError("Couldn't find target for object control " + words[1]);
 
-            if (!Single.TryParse(words[2], out RotationTarget))
+            if (!Single.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out RotationTarget))
                 Debug.LogError("Can't parse " + words[2] + " as float - line " + cc.currentLineIndex);
 
-            if (Animate && !Single.TryParse(words[3], out InTime))
+            if (Animate && !Single.TryParse(words[3], NumberStyles.Float, CultureInfo.InvariantCulture, out InTime))
                 Debug.LogError("Can't parse " + words[3] + " as float - line " + cc.currentLineIndex);
         }
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 namespace GameCommands
@@ -88,7 +89,7 @@ namespace GameCommands
                     break;
                 case "SetVideoVolume":
                     commandType = VideoControlEnum.SetVolume;
-                    if (!Single.TryParse(words[1], out TimeValue))
+                    if (!Single.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out TimeValue))
                         Debug.LogError("Can't parse " + words[1] + " as float - line " + cc.currentLineIndex);
 
                     if (TimeValue < 0f || TimeValue > 1f)
