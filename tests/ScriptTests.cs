@@ -121,6 +121,7 @@ public class ScriptTests
 		GameHarness game = StartScriptTest(out log);
 		Assert.Contains("Script of Broken, line 3: if needs at least 2 words", log);
 		Assert.Contains("can't find object Nowhere on line 6", log);
+		Assert.Contains("Can't locate custom event Open in object script", log);
 
 		game.Run("click Broken", "wait 0.2");
 		Assert.True(GameMaster.EvalTrigger("DLGTutorial"));

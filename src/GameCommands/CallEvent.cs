@@ -34,6 +34,7 @@ namespace GameCommands
                                 if (OwnerHolder == null)
                                 {
                                         Debug.LogError("Couldn't find target for event call " + words[1]);
+                                        return;
                                 }
                                 EventName = words[2];
                                 // Arguments follow the event name. For example, "Call door Open a
@@ -82,10 +83,13 @@ namespace GameCommands
                                 if (!CheckOwner())
                                 {
                                         // Lists the owner's known events to help spot a misspelled
-                                        // name. This assumes CustomScript is non-null.
-                                        foreach (var kv in Owner.Events)
+                                        // name; an object with no script has none.
+                                        if (Owner != null)
                                         {
-                                                Debug.Log(kv.Key);
+                                                foreach (var kv in Owner.Events)
+                                                {
+                                                        Debug.Log(kv.Key);
+                                                }
                                         }
 
                                         Debug.LogWarning("Can't locate custom event " + EventName + " in object script " + OwnerHolder.FullName, OwnerHolder);
