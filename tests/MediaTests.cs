@@ -105,6 +105,10 @@ public class MediaTests
 		Assert.False(FSMoviePlayer.IsPlaying);
 		Assert.Equal("Rewound", Find("Projector").CurrentState);
 		Assert.True(SceneCamera.Instance.LocationCamera.enabled);
+
+		// Clicked again, the same command plays the reel again.
+		game.Run("click Projector", "wait 0.5");
+		Assert.True(FSMoviePlayer.IsPlaying);
 	}
 
 	[Fact]
