@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -104,6 +105,10 @@ public class MediaTests
 		Assert.False(FSMoviePlayer.IsPlaying);
 		Assert.Equal("Rewound", Find("Projector").CurrentState);
 		Assert.True(SceneCamera.Instance.LocationCamera.enabled);
+
+		// Clicked again, the same command plays the reel again.
+		game.Run("click Projector", "wait 0.5");
+		Assert.True(FSMoviePlayer.IsPlaying);
 	}
 
 	[Fact]
@@ -116,6 +121,16 @@ public class MediaTests
 		Assert.False(FSMoviePlayer.IsPlaying);
 
 		game.Run("click Projector", "wait 1", "key Space", "wait 0.1");
+		Assert.True(FSMoviePlayer.IsPlaying);
+	}
+
+	[Fact]
+	public void AVideoStartedWhenASkippedOneStopsKeepsPlaying()
+	{
+		GameHarness game = AtStudio();
+		game.Run("click Television", "wait 0.6");
+		FSMoviePlayer.Instance.OnStopVideo += delegate { FSMoviePlayer.PlayVideo("STUDIO_Reel", null, false); };
+		game.Run("key Space", "wait 0.1");
 		Assert.True(FSMoviePlayer.IsPlaying);
 	}
 
@@ -282,6 +297,32 @@ public class MediaTests
 		{
 			Assert.False(source.isPlaying);
 		}
+	}
+
+	[Fact]
+	public void FractionsInScriptsReadTheSameUnderACommaLocale()
+	{
+		GameHarness game = AtStudio();
+		ScreenMaster screen = ScreenMaster.GetCurrentMainScreen();
+		GameCommands.Compiler cc = new GameCommands.Compiler(screen);
+		GameCommands.CodeClass code;
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			code = cc.Compile(screen.GetComponentInChildren<ScreenObject>(), "event Test\nSetVideoVolume 0.5\nPlayMusic StudioTheme\nPauseMusic\nFadeInMusic 0.5 1.5\nend");
+			cc.RunPostCompileTasks();
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
+		code.FireEvent("Test");
+		game.Run("wait 1");
+		Assert.Equal(0.5f, FSMoviePlayer.AudioTrackVolume);
+		Assert.True(Music.isPlaying);
+		game.Run("wait 1.5");
+		Assert.Equal(0.42f, Music.volume, 3);
 	}
 
 	#endregion
