@@ -127,8 +127,9 @@ public class HOItem : ScreenObject
             {
                 return;
             }
-            HOMaster.ReportItemTaken(this, AssemblyItems[itIndex]);
+            // The slot is filled before the report, so the master sees it no longer waiting.
             AssemblyScreenItems[itIndex].IsEnabled = true;
+            HOMaster.ReportItemTaken(this, AssemblyItems[itIndex]);
             int remainItems = RemainingItems;
             if (remainItems > 0)
             {

@@ -303,7 +303,7 @@ public class HOScreen : ScreenObject
 
     /// <summary>
     /// True while some item that is neither taken nor in TakenItems still names usableItem as its
-    /// RequiredItem.
+    /// RequiredItem or has an open assembly slot for it.
     /// </summary>
     protected bool UsesLeft(HOItem usableItem)
     {
@@ -321,14 +321,13 @@ public class HOScreen : ScreenObject
                 return true;
             }
 
-            // The continue only moves to the next index, so assembly matches never change the
-            // result.
+            // An assembly slot that still waits for this item keeps it too.
             for(int i=0;i<item.AssemblyItems.Length;i++)
             {
                 var item2 = item.AssemblyItems[i];
-                if (item2 == usableItem&&item.AssemblyScreenItems[i].IsEnabled)
+                if (item2 == usableItem&&!item.AssemblyScreenItems[i].IsEnabled)
                 {
-                    continue;
+                    return true;
                 }
             }
 

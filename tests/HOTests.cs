@@ -114,6 +114,24 @@ public class HOTests
 	}
 
 	[Fact]
+	public void AUsableItemStaysUntilEveryAssemblySlotForItIsFilled()
+	{
+		GameHarness game = StartInStation();
+		HOItem clock = (HOItem)Utils.GetScreenObject(HostCommands.FindSprite("Clock").transform);
+		GameObject secondSlot = (GameObject)Object.Instantiate(clock.AssemblyScreenItems[0].gameObject);
+		secondSlot.transform.parent = clock.transform;
+		clock.AssemblyItems = new HOItem[] { clock.AssemblyItems[0], clock.AssemblyItems[0] };
+		clock.AssemblyScreenItems = new ScreenObject[] { clock.AssemblyScreenItems[0], secondSlot.GetComponent<ScreenObject>() };
+
+		game.Run("click ItemLamp", "wait 3", "click Lamp", "click ItemMap", "wait 3", "click ItemGear", "wait 3", "click Gear", "click Clock", "wait 1");
+		Assert.NotNull(HostCommands.FindSprite("Gear"));
+		Assert.Null(HostCommands.FindSprite("ItemMedal"));
+		game.Run("click Gear", "click Clock", "wait 1");
+		Assert.Null(HostCommands.FindSprite("Gear"));
+		Assert.NotNull(HostCommands.FindSprite("ItemMedal"));
+	}
+
+	[Fact]
 	public void HintsPointAtTheToolOrTheZoomTheNextItemNeeds()
 	{
 		GameHarness game = StartInStation();
