@@ -151,10 +151,13 @@ public class AdventureHUD : MonoBehaviour
                 newPos.y = defaultHeight + hideHeight * (hideSpeed - timer) / hideSpeed;
                 holderTrans.position = newPos;
                 
-                // When the slide reverses partway, the timer is not reset. Showing starts from the
-                // remaining time, which can make the bar jump. Example: reversing at 0.1 s left
-                // puts the bar at the position for 0.1 s left.
-                if (MouseOnHud || Locked) state = HudState.Showing;
+                // When the slide reverses partway, showing goes on from the height reached: the
+                // time hidden so far becomes the time left to show.
+                if (MouseOnHud || Locked)
+                {
+                    state = HudState.Showing;
+                    timer = hideSpeed - timer;
+                }
                 break;
             case HudState.Hidden:
                 if (MouseOnHud || Locked) 
