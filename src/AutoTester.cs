@@ -19,6 +19,9 @@ class AutoTester : MonoBehaviour
 
     public float TestSpeed = .5f;
 
+    // Counts the starts, so a routine of a stopped run ends when it wakes after a new start.
+    private int runCount;
+
     public bool IsActive
     {
         get;
@@ -35,12 +38,12 @@ class AutoTester : MonoBehaviour
 
         TestType = type;
         IsActive = true;
-        StartCoroutine(TesterRoutine());
+        StartCoroutine(TesterRoutine(++runCount));
     }
 
-    IEnumerator TesterRoutine()
+    IEnumerator TesterRoutine(int run)
     {
-        while (IsActive)
+        while (IsActive && run == runCount)
         {
             DoTest();
             // TestSpeed is the pause between steps in seconds. For example, 0.5 gives two steps
