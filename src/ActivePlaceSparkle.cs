@@ -18,6 +18,7 @@ public class ActivePlaceSparkle : ScreenObject
 	
 	public void ShowObject(ScreenObject ob)
 	{
+		waiting = false;
 		ShowOnSprite(ob.AllSprites[0]);
 	}
 
