@@ -206,6 +206,13 @@ public class InventoryManager
         int invSlot = Items.Count;
         int index = GetItemIndex(item.ID);
 
+        // A new stackable item starts as an empty stack, so its count is split like any other.
+        if (index == -1 && item.Stackable)
+        {
+            index = Items.Count;
+            Items.Add(new InventoryItemInstance(item, 0));
+        }
+
         if (index == -1)
         {
             Items.Add(new InventoryItemInstance(item, count));
