@@ -72,7 +72,7 @@ public class Pipe : ScreenObject
 
     /// <summary>
     /// Auto-placed pipes are placed again at once and reported with false. The DisableOnPlaced
-    /// objects are turned back on only after that, so an auto-placed pipe ends with them active.
+    /// objects are turned back on before that, so an auto-placed pipe ends with them off.
     /// </summary>
     public void PuzzleReset()
     {
@@ -83,15 +83,15 @@ public class Pipe : ScreenObject
             if (s != null)
                 s.Hidden = true;
         }
+        foreach (GameObject go in DisableOnPlaced)
+        {
+            go.SetActive(true);
+        }
+
         if (AutoPlaced)
         {
             PlacePipe();
             PuzzleMaster.ReportPipePlaced(this, false);
-        }
-
-        foreach (GameObject go in DisableOnPlaced)
-        {
-            go.SetActive(true);
         }
 
     }

@@ -190,6 +190,8 @@ public class PuzzleTests
 		GameHarness game = StartIn("011_PipesPuzzle");
 		Assert.NotNull(HostCommands.FindSprite("PuzzleReset"));
 		Assert.Null(HostCommands.FindSprite("PuzzleUndo"));
+		// PipeD is in place from the start, its leak covered.
+		Assert.Equal(0, Seen("Leak"));
 
 		game.Run("click Select_fatshort", "click PipeA");
 		Assert.Equal(0, Seen("Placed"));
