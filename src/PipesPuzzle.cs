@@ -274,7 +274,7 @@ public class PipesPuzzle : PuzzleBase
         }
 
         CurrentSelector = null;
-        HeldPipe = Pipe.PipeTypeEnum.unknown;
+        SelectPipeType(null);
         PlacedPipes.Clear();
         OnGauge.Hidden = true;
         OffGauge.Hidden = false;
