@@ -71,7 +71,8 @@ public class PuzzleCypher : PuzzleBase {
 	{
 		// After it is solved, clicks go to the script's OnClick instead of rotating.
 		if (IsPlaced) {
-			CustomScript.FireEvent("OnClick");
+			if (CustomScript != null)
+				CustomScript.FireEvent("OnClick");
 			return;
 		}
 		
