@@ -266,6 +266,9 @@ public class IQTest : PuzzleBase {
 		}
 
 		SetRandomValue();
+		// The choices load their own saved state after this (off, if saved while the icons flew),
+		// so the next Update asks again or wins with five right answers, as after an answer.
+		WaitingForFly = true;
 		// Calls the base StartPuzzle directly, since the override would reset the loaded progress.
 		base.StartPuzzle();
 		UpdateAlpha();

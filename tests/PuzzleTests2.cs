@@ -277,6 +277,24 @@ public class PuzzleTests2
 	}
 
 	[Fact]
+	public void IQAnswersSavedWhileTheIconsFlyCountAfterContinue()
+	{
+		GameHarness game = StartIn("017_IQTest");
+		game.Run("click " + IQChoice(true), "wait 0.3");
+		game = QuitAndContinue(game);
+		// The choices, saved off while the icons flew, are on again.
+		game.Run("click " + IQChoice(true), "wait 1.5");
+		Assert.Equal(2, UnityEngine.Object.FindObjectOfType<IQTest>().TotalCount);
+
+		for (int i = 0; i < 3; i++)
+		{
+			game.Run("click " + IQChoice(true), i < 2 ? "wait 1.5" : "wait 0.3");
+		}
+		game = QuitAndContinue(game);
+		Assert.True(UnityEngine.Object.FindObjectOfType<IQTest>().Finished);
+	}
+
+	[Fact]
 	public void IQValueFindsTheBlankAndTheRightChoice()
 	{
 		IQTest.IQValue value = new IQTest.IQValue("A B ?C D;E C F");
