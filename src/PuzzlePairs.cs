@@ -109,6 +109,7 @@ public class PuzzlePairs : PuzzleBase
         LastItem = null;
         foreach (PuzzlePairsItem item in AllItems)
         {
+            item.Select = false;
             item.Found = false;
         }
     }

@@ -18,10 +18,11 @@ public class PuzzlePairsItem : ScreenObject {
     public Color FoundColorText = new Color(1, 1, 1, 1);
     protected Color NotFoundText = new Color(1, 1, 1, 1);
     protected Color SelectedText = new Color(1, 1, 1, 1);
+    protected Color StandardColor;
 
 	/// <summary>
-	/// Becoming found darkens StandardSprite to black. Setting it back to false does not restore
-	/// the colour.
+	/// Becoming found darkens StandardSprite to black; setting it back to false restores the
+	/// colour it had in the scene.
 	/// </summary>
 	public bool Found 
     {
@@ -33,8 +34,8 @@ public class PuzzlePairsItem : ScreenObject {
             if (FoundSprite != null)
                 FoundSprite.Hidden = !Found;
 
-            if (StandardSprite != null && value == true)
-                StandardSprite.SpriteColor = Color.black;
+            if (StandardSprite != null)
+                StandardSprite.SpriteColor = (value ? Color.black : StandardColor);
 
 
             if (colorizer != null)
@@ -68,6 +69,7 @@ public class PuzzlePairsItem : ScreenObject {
         if (colorizer != null)
             NotFoundText = colorizer.SpriteColor;
 
+		if (StandardSprite != null) StandardColor = StandardSprite.SpriteColor;
 		if (FoundSprite != null) FoundSprite.Hidden = true;
 		if (SelectedSprite != null) SelectedSprite.Hidden = true;
     }
