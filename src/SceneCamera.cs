@@ -167,7 +167,7 @@ public class SceneCamera : MonoBehaviour
         {
             zoomOut = leftZoom;
         }
-        if (zoomOut < rightZoom)// negative
+        if (zoomOut > rightZoom)// negative
         {
             zoomOut = rightZoom;
         }
@@ -175,7 +175,7 @@ public class SceneCamera : MonoBehaviour
         {
             zoomOut = downZoom;
         }
-        if (zoomOut < upZoom)
+        if (zoomOut > upZoom)
         {
             zoomOut = upZoom;
         }
@@ -278,14 +278,13 @@ public class SceneCamera : MonoBehaviour
         {
             zoomTimer += Time.deltaTime;
             // The timer is clamped, so the last frame lands exactly at ratio 1. A zero total time
-            // gives ratio 1 on the first frame, because the timer is clamped to zero and the
-            // division is 0/0 only if deltaTime is zero.
+            // gives ratio 1 on the first frame.
             if (zoomTimer > zoomTotalTime)
             {
                 zoomTimer = zoomTotalTime;
                 doZoom = false;
             }
-            ZoomOn(zoomX, zoomY, zoomZoom, zoomTimer / zoomTotalTime);
+            ZoomOn(zoomX, zoomY, zoomZoom, zoomTotalTime > 0f ? zoomTimer / zoomTotalTime : 1f);
             return;
         }
 

@@ -122,6 +122,19 @@ public class GalleryTests
 		Assert.False(SceneCamera.Instance.noiseEffect.enabled);
 	}
 
+	[Fact]
+	public void OldZoomOnATargetNearTheCentreMagnifiesEvenWithNoTransitionTime()
+	{
+		GameHarness game = InTheGallery();
+#pragma warning disable 612
+		SceneCamera.Instance.SceneZoomOn(HostCommands.FindSprite("Statue"), 0f);
+#pragma warning restore 612
+		game.Run("wait 0.1");
+
+		// The closest zoom: nine tenths of the full view's height, on the statue's centre.
+		AssertCameraAt(480f, 420f, 0.9f * 768f / 2f);
+	}
+
 	#endregion
 
 	#region J35 Tutorials and messages
