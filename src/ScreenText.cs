@@ -176,9 +176,11 @@ public class ScreenText : MonoBehaviour
 		{
 			if (_bold==value) return;
 			_bold=value;
-			// Reassigning the same string would hit the equality check in Text and do nothing.
-			// Changing the tags only reaches the mesh once the text itself changes.
-			Text=OriginalText;
+			// Reassigning the same string would hit the equality check in Text and do nothing, so
+			// the stored text is cleared first and the mesh takes the new tags at once.
+			string text = OriginalText;
+			OriginalText = null;
+			Text=text;
 		}
 	}
 
@@ -195,7 +197,9 @@ public class ScreenText : MonoBehaviour
 		{
 			if (_italics==value) return;
 			_italics=value;
-			Text=OriginalText;
+			string text = OriginalText;
+			OriginalText = null;
+			Text=text;
 		}
 	}
 	
@@ -212,7 +216,9 @@ public class ScreenText : MonoBehaviour
 		{
 			if (_wrapped==value) return;
 			_wrapped=value;
-			Text=OriginalText;
+			string text = OriginalText;
+			OriginalText = null;
+			Text=text;
 		}
 	}
 
@@ -390,8 +396,8 @@ public class ScreenText : MonoBehaviour
 					ShadowTextMesh = go.AddComponent<TextMesh>();
 					
 					ShadowTextMesh.anchor = MainTextMesh.anchor;
-					ShadowTextMesh.text = Text;
-					ShadowTextMesh.font = Font;
+					ShadowTextMesh.text = MainTextMesh.text;
+					SetFont(ShadowTextMesh, Font);
 					ShadowTextMesh.characterSize = 10f;
 					ShadowTextMesh.color = Color.black;
 					ShadowTransform = ShadowTextMesh.transform;
@@ -470,9 +476,8 @@ public class ScreenText : MonoBehaviour
 			{
 				if (TextBackgroundSprite!=null)
 				{
-					// Only the Sprite component is destroyed here, not its "Background"
-					// GameObject.
-					DestroyImmediate(TextBackgroundSprite);
+					// The "Background" GameObject made for it goes with the Sprite.
+					DestroyImmediate(TextBackgroundSprite.gameObject);
 				}
 				TextBackgroundSprite = null;
 			}

@@ -215,6 +215,24 @@ public class GalleryTests
 		Assert.Contains(Blackbar.Text, new string[] { TextBase.GetText("GALLERY_Donate_A"), TextBase.GetText("GALLERY_Donate_B") });
 	}
 
+	[Fact]
+	public void ShownTutorialTextTakesBoldItalicsUnwrappingAndAMatchingShadow()
+	{
+		GameHarness game = InTheGallery();
+		game.Run("click Plaque", "wait 0.5");
+		ScreenText text = UnityEngine.Object.FindObjectOfType<TutorialWindow>().MessageText;
+		string wrapped = text.MainTextMesh.text;
+		text.Bold = true;
+		Assert.Equal("<b>" + wrapped + "</b>", text.MainTextMesh.text);
+		text.Italics = true;
+		Assert.Equal("<b><i>" + wrapped + "</i></b>", text.MainTextMesh.text);
+
+		text.Wrapped = false;
+		text.ShadowedText = true;
+		Assert.Equal("<b><i>" + TextBase.GetText("TUTORIAL_Gallery_Plaque") + "</i></b>", text.MainTextMesh.text);
+		Assert.Equal(text.MainTextMesh.text, text.ShadowTextMesh.text);
+	}
+
 	#endregion
 
 	#region J36 Cursor
