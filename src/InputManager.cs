@@ -82,8 +82,8 @@ public class InputManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Index into Input.touches of the finger that drives the cursor, or -1 when no finger is
-	/// primary. It holds an array index, not a fingerId.
+	/// The fingerId of the finger that drives the cursor, or -1 when no finger is primary. An array
+	/// index would move when a finger before it lifts.
 	/// </summary>
 	private int primaryTouch = -1;
 	
@@ -101,9 +101,9 @@ public class InputManager : MonoBehaviour
 			case TouchPhase.Began:
 				// A finger touching down becomes primary only if no finger is primary yet. Other
 				// fingers still count toward `fingers` but do not raise events.
-				if (primaryTouch == -1 || i == primaryTouch)
+				if (primaryTouch == -1 || touch.fingerId == primaryTouch)
 				{
-					primaryTouch = i;
+					primaryTouch = touch.fingerId;
 					MouseX = touch.position.x;
 		 			MouseY = touch.position.y;	
 					
@@ -116,9 +116,9 @@ public class InputManager : MonoBehaviour
 				fingers++;
 				break;
 			case TouchPhase.Moved:
-				if (primaryTouch == -1 || i == primaryTouch)
+				if (primaryTouch == -1 || touch.fingerId == primaryTouch)
 				{
-					primaryTouch = i;
+					primaryTouch = touch.fingerId;
 					MouseX = touch.position.x;
 					MouseY = touch.position.y;
 				
@@ -141,7 +141,7 @@ public class InputManager : MonoBehaviour
 				// When the primary finger lifts and another finger is still down, control passes
 				// to that finger and the whole scan runs again. MouseButtonUp is raised only when
 				// no finger remains.
-				if (i == primaryTouch)
+				if (touch.fingerId == primaryTouch)
 				{
 					int newPrimary = -1;
 					for (int j = 0; j < Input.touchCount; j++)
@@ -163,16 +163,21 @@ public class InputManager : MonoBehaviour
 					
 					if (newPrimary != -1)
 					{
-						primaryTouch = newPrimary;
+						primaryTouch = Input.touches[newPrimary].fingerId;
 						// Running the scan again restarts the counts, and the early return skips
 						// this pass's DoubleTouch result.
 						TouchUpdate();
 						
 						return;
 					}
-					else if (MouseButtonUp != null)
+					else
 					{
-						MouseButtonUp(touch.position.x,touch.position.y,0);				
+						// No finger is left, so the next one to touch down becomes primary.
+						primaryTouch = -1;
+						if (MouseButtonUp != null)
+						{
+							MouseButtonUp(touch.position.x,touch.position.y,0);
+						}
 					}
 				}
 				break;
