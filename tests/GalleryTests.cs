@@ -122,6 +122,19 @@ public class GalleryTests
 		Assert.False(SceneCamera.Instance.noiseEffect.enabled);
 	}
 
+	[Fact]
+	public void OldZoomOnATargetNearTheCentreMagnifiesEvenWithNoTransitionTime()
+	{
+		GameHarness game = InTheGallery();
+#pragma warning disable 612
+		SceneCamera.Instance.SceneZoomOn(HostCommands.FindSprite("Statue"), 0f);
+#pragma warning restore 612
+		game.Run("wait 0.1");
+
+		// The closest zoom: nine tenths of the full view's height, on the statue's centre.
+		AssertCameraAt(480f, 420f, 0.9f * 768f / 2f);
+	}
+
 	#endregion
 
 	#region J35 Tutorials and messages
@@ -200,6 +213,24 @@ public class GalleryTests
 		GameHarness game = InTheGallery();
 		game.Run("click DonationBox", "wait 0.5");
 		Assert.Contains(Blackbar.Text, new string[] { TextBase.GetText("GALLERY_Donate_A"), TextBase.GetText("GALLERY_Donate_B") });
+	}
+
+	[Fact]
+	public void ShownTutorialTextTakesBoldItalicsUnwrappingAndAMatchingShadow()
+	{
+		GameHarness game = InTheGallery();
+		game.Run("click Plaque", "wait 0.5");
+		ScreenText text = UnityEngine.Object.FindObjectOfType<TutorialWindow>().MessageText;
+		string wrapped = text.MainTextMesh.text;
+		text.Bold = true;
+		Assert.Equal("<b>" + wrapped + "</b>", text.MainTextMesh.text);
+		text.Italics = true;
+		Assert.Equal("<b><i>" + wrapped + "</i></b>", text.MainTextMesh.text);
+
+		text.Wrapped = false;
+		text.ShadowedText = true;
+		Assert.Equal("<b><i>" + TextBase.GetText("TUTORIAL_Gallery_Plaque") + "</i></b>", text.MainTextMesh.text);
+		Assert.Equal(text.MainTextMesh.text, text.ShadowTextMesh.text);
 	}
 
 	#endregion
