@@ -265,14 +265,14 @@ public class AtlasSheet : ScriptableObject
 		
 		this.SheetTexture.SetPixels((int)tex.u0, (int)tex.v0, tex.Width, tex.Height, tex.sourcePixels);
 		
-		// This division makes CopyTexture one-shot per texture: a second Apply would reuse already
-		// normalised values as pixel offsets.
+		// This division makes CopyTexture one-shot per texture: Apply skips a texture once its
+		// pixels are dropped, as its values are then already normalised.
 		tex.u0 /= (float)Width;
 		tex.u1 /= (float)Width;
 		tex.v0 /= (float)Height;
 		tex.v1 /= (float)Height;
 
-		// Dropping the source pixels after copying means the texture cannot be copied again.
+		// Dropping the source pixels after copying marks the texture as copied.
 		tex.sourcePixels = null;
 	}
 	
@@ -297,7 +297,8 @@ public class AtlasSheet : ScriptableObject
 		
 		foreach(PackedTexture tex in this.ContainedTextures)
 		{
-			this.CopyTexture(tex);
+			if(tex.sourcePixels != null && tex.sourcePixels.Length > 0)
+				this.CopyTexture(tex);
 		}
 		
 		this.SheetTexture.Apply();

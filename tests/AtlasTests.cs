@@ -106,6 +106,15 @@ public class AtlasTests
 		Assert.Equal(new Color(0f, 0f, 0f, 0f), sheet.SheetTexture.GetPixel(41, 0));
 		Assert.Equal(Blue, sheet.SheetTexture.GetPixel(42, 0));
 		Assert.Same(sheet, stamp.Sheet);
+
+		// Packed later and applied again: only the new texture is copied, the others keep their UVs.
+		PackedTexture seal = NewTexture("Seal", 8, 8, Red);
+		Assert.True(sheet.Pack(seal));
+		sheet.Apply();
+		Assert.Equal(stored.u0, stamp.u0);
+		Assert.Equal(22f / 64f, seal.v0);
+		Assert.Equal(Red, sheet.SheetTexture.GetPixel(0, 22));
+		Assert.Equal(Blue, sheet.SheetTexture.GetPixel(42, 0));
 	}
 
 	[Fact]
