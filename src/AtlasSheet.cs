@@ -317,8 +317,10 @@ public class AtlasSheet : ScriptableObject
 	
 	public void TryReduceSize()
 	{
-		int maxWidth = -1;
-		int maxHeight = -1;
+		// At least 1, so the candidate sizes below start above zero and doubling grows them even on
+		// a sheet with no textures.
+		int maxWidth = 1;
+		int maxHeight = 1;
 		float totalArea = 0;
 		foreach(var tex in ContainedTextures)
 		{
