@@ -309,7 +309,7 @@ public class AtlasSheet : ScriptableObject
 		foreach(PackedTexture p in this.ContainedTextures)
 		{
 			if(p == null) Debug.LogError("Sheet contains null texture! " + this.name, this);
-			if(p.name == name) 
+			else if(p.name == name) 
 				return p;
 		}
 		return null;
@@ -392,6 +392,9 @@ public class AtlasSheet : ScriptableObject
 				{
 					tex.Sheet = this;
 				}
+				if(Application.isEditor && !Application.isPlaying)
+					DestroyImmediate(newAtlas);
+				else Destroy(newAtlas);
 				
 				if(success)
 				{
