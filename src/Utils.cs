@@ -166,7 +166,11 @@ public static class Utils
 		{
 			relativePath.Append(relativeDirectories[index] + directorySeparatorChar);
 		}
-		relativePath.Append(relativeDirectories[relativeDirectories.Length - 1]);
+		// relativeTo equal to, or an ancestor of, absolutePath leaves only the ".." steps.
+		if (lastCommonRoot < relativeDirectories.Length - 1)
+		{
+			relativePath.Append(relativeDirectories[relativeDirectories.Length - 1]);
+		}
 		return relativePath.ToString();
 	}
 	
