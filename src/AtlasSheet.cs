@@ -265,14 +265,14 @@ public class AtlasSheet : ScriptableObject
 		
 		this.SheetTexture.SetPixels((int)tex.u0, (int)tex.v0, tex.Width, tex.Height, tex.sourcePixels);
 		
-		// This division makes CopyTexture one-shot per texture: a second Apply would reuse already
-		// normalised values as pixel offsets.
+		// This division makes CopyTexture one-shot per texture: Apply skips a texture once its
+		// pixels are dropped, as its values are then already normalised.
 		tex.u0 /= (float)Width;
 		tex.u1 /= (float)Width;
 		tex.v0 /= (float)Height;
 		tex.v1 /= (float)Height;
 
-		// Dropping the source pixels after copying means the texture cannot be copied again.
+		// Dropping the source pixels after copying marks the texture as copied.
 		tex.sourcePixels = null;
 	}
 	
@@ -297,7 +297,8 @@ public class AtlasSheet : ScriptableObject
 		
 		foreach(PackedTexture tex in this.ContainedTextures)
 		{
-			this.CopyTexture(tex);
+			if(tex.sourcePixels != null && tex.sourcePixels.Length > 0)
+				this.CopyTexture(tex);
 		}
 		
 		this.SheetTexture.Apply();
@@ -308,7 +309,7 @@ public class AtlasSheet : ScriptableObject
 		foreach(PackedTexture p in this.ContainedTextures)
 		{
 			if(p == null) Debug.LogError("Sheet contains null texture! " + this.name, this);
-			if(p.name == name) 
+			else if(p.name == name) 
 				return p;
 		}
 		return null;
@@ -316,8 +317,10 @@ public class AtlasSheet : ScriptableObject
 	
 	public void TryReduceSize()
 	{
-		int maxWidth = -1;
-		int maxHeight = -1;
+		// At least 1, so the candidate sizes below start above zero and doubling grows them even on
+		// a sheet with no textures.
+		int maxWidth = 1;
+		int maxHeight = 1;
 		float totalArea = 0;
 		foreach(var tex in ContainedTextures)
 		{
@@ -389,6 +392,9 @@ public class AtlasSheet : ScriptableObject
 				{
 					tex.Sheet = this;
 				}
+				if(Application.isEditor && !Application.isPlaying)
+					DestroyImmediate(newAtlas);
+				else Destroy(newAtlas);
 				
 				if(success)
 				{
