@@ -140,7 +140,7 @@ public class ScriptTests
 	}
 
 	[Fact]
-	public void FractionalRotationReadsTheSameUnderACommaLocale()
+	public void FractionalRotationAndAlphaReadTheSameUnderACommaLocale()
 	{
 		string log;
 		GameHarness game = StartScriptTest(out log);
@@ -150,7 +150,7 @@ public class ScriptTests
 		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		try
 		{
-			code = cc.Compile(Find("Box"), "event Turn\nWaitRotation self 22.5 0.25\nend");
+			code = cc.Compile(Find("Box"), "event Turn\nWaitRotation self 22.5 0.25\nSetAlpha self 0.5\nend");
 			cc.RunPostCompileTasks();
 		}
 		finally
@@ -160,6 +160,7 @@ public class ScriptTests
 		code.FireEvent("Turn");
 		game.Run("wait 0.5");
 		Assert.Equal(22.5f, Find("Box").transform.localEulerAngles.z, 2);
+		Assert.Equal(0.5f, Find("Box").GetComponent<AlphaFader>().CurrentAlpha, 2);
 	}
 
 	[Fact]
