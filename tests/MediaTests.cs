@@ -310,7 +310,7 @@ public class MediaTests
 		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		try
 		{
-			code = cc.Compile(screen.GetComponentInChildren<ScreenObject>(), "event Test\nSetVideoVolume 0.5\nPlayMusic StudioTheme\nPauseMusic\nFadeInMusic 0.5 1.5\nend");
+			code = cc.Compile(screen.GetComponentInChildren<ScreenObject>(), "event Test\nSetVideoVolume 0.5\nPlayMusic StudioTheme\nPauseMusic\nFadeInMusic 0.5 1.5\nWaitRotation Television 22.5 0.25\nSetAlpha Television 0.5\nend");
 			cc.RunPostCompileTasks();
 		}
 		finally
@@ -321,6 +321,9 @@ public class MediaTests
 		game.Run("wait 1");
 		Assert.Equal(0.5f, FSMoviePlayer.AudioTrackVolume);
 		Assert.True(Music.isPlaying);
+		Sprite television = HostCommands.FindSprite("Television");
+		Assert.Equal(22.5f, television.transform.localEulerAngles.z, 2);
+		Assert.Equal(0.5f, television.GetComponent<AlphaFader>().CurrentAlpha, 2);
 		game.Run("wait 1.5");
 		Assert.Equal(0.42f, Music.volume, 3);
 	}

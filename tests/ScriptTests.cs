@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.IO;
 using GameCommands;
 using UnityEngine;
@@ -137,30 +136,6 @@ public class ScriptTests
 		Assert.DoesNotContain("of Engine", log);
 		Assert.True(Find("Engine").GetComponent<Animator>().enabled);
 		Assert.True(GameMaster.EvalTrigger("BoatReady"));
-	}
-
-	[Fact]
-	public void FractionalRotationAndAlphaReadTheSameUnderACommaLocale()
-	{
-		string log;
-		GameHarness game = StartScriptTest(out log);
-		Compiler cc = new Compiler(ScreenMaster.GetCurrentMainScreen());
-		CodeClass code;
-		CultureInfo culture = CultureInfo.CurrentCulture;
-		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-		try
-		{
-			code = cc.Compile(Find("Box"), "event Turn\nWaitRotation self 22.5 0.25\nSetAlpha self 0.5\nend");
-			cc.RunPostCompileTasks();
-		}
-		finally
-		{
-			CultureInfo.CurrentCulture = culture;
-		}
-		code.FireEvent("Turn");
-		game.Run("wait 0.5");
-		Assert.Equal(22.5f, Find("Box").transform.localEulerAngles.z, 2);
-		Assert.Equal(0.5f, Find("Box").GetComponent<AlphaFader>().CurrentAlpha, 2);
 	}
 
 	[Fact]
