@@ -25,8 +25,8 @@ namespace GameCommands
 
                 public override void Compile(Compiler cc, string[] words)
                 {
-                        int start;
-                        int paramLen;
+                        int paramCount;
+                        int firstParam;
 
                         if (words[0] == "Call")
                         {
@@ -38,22 +38,22 @@ namespace GameCommands
                                 }
                                 EventName = words[2];
                                 // Arguments follow the event name. For example, "Call door Open a
-                                // b" gives start 2, and Params becomes {a, b} from words[3]
+                                // b" gives paramCount 2, and Params becomes {a, b} from words[3]
                                 // onward.
-                                start = words.Length - 3;
-                                paramLen = 3;
+                                paramCount = words.Length - 3;
+                                firstParam = 3;
                         }
                         else
                         {
                                 EventName = words[0];
-                                start = words.Length - 1;
-                                paramLen = 1;
+                                paramCount = words.Length - 1;
+                                firstParam = 1;
                         }
 
-                        Params = new string[start];
-                        for (int i = 0; i < start; ++i)
+                        Params = new string[paramCount];
+                        for (int i = 0; i < paramCount; ++i)
                         {
-                                Params[i] = words[paramLen + i];
+                                Params[i] = words[firstParam + i];
                         }
 
 
