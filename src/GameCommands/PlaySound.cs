@@ -51,7 +51,7 @@ namespace GameCommands
         /// <summary>
         /// These hold the two FadeInMusic arguments, passed in order to MusicManager.FadeIn.
         /// </summary>
-        private float timer1, timer2;
+        private float zeroVolumeLength, fadeInLength;
 
         public override bool Execute()
         {
@@ -87,7 +87,7 @@ namespace GameCommands
                     MusicManager.Paused = false;
                     break;
                 case SoundType.MusicFadeIn:
-                    MusicManager.FadeIn(timer1, timer2);
+                    MusicManager.FadeIn(zeroVolumeLength, fadeInLength);
                     break;
                 case SoundType.MusicStop:
                     MusicManager.StopMusic();
@@ -139,9 +139,9 @@ namespace GameCommands
                 case "FadeInMusic":
                     type = SoundType.MusicFadeIn;
                     // Parsed with the invariant culture, as WaitSeconds does.
-                    if (!Single.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out timer1))
+                    if (!Single.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out zeroVolumeLength))
                         Debug.LogError("Can't parse " + words[1] + " as float - line " + cc.currentLineIndex);
-                    if (!Single.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out timer2))
+                    if (!Single.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out fadeInLength))
                         Debug.LogError("Can't parse " + words[2] + " as float - line " + cc.currentLineIndex);
                     return;
                 case "PlaySoundBatch":
