@@ -27,7 +27,7 @@ namespace GameCommands
         /// </summary>
         public static Stack<float> VolumeControl = new Stack<float>();
         private VideoControlEnum commandType;
-        public float TimeValue;
+        public float Volume;
         public override bool IsExecuting { get { return FSMoviePlayer.IsPlaying; } }
         public string VideoFile;
         public string AudioFile;
@@ -60,8 +60,8 @@ namespace GameCommands
                         VolumeControl.Push(FSMoviePlayer.AudioTrackVolume);
                         return true;
                     case VideoControlEnum.SetVolume:
-                        // TimeValue is used as a volume from 0 to 1, checked in Compile.
-                        FSMoviePlayer.AudioTrackVolume = TimeValue;
+                        // Volume runs from 0 to 1, checked in Compile.
+                        FSMoviePlayer.AudioTrackVolume = Volume;
                         return true;
                 }
                 
@@ -89,11 +89,11 @@ namespace GameCommands
                     break;
                 case "SetVideoVolume":
                     commandType = VideoControlEnum.SetVolume;
-                    if (!Single.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out TimeValue))
+                    if (!Single.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out Volume))
                         Debug.LogError("Can't parse " + words[1] + " as float - line " + cc.currentLineIndex);
 
-                    if (TimeValue < 0f || TimeValue > 1f)
-                        Debug.LogError("Wrong alpha value " + TimeValue + " on line " + cc.currentLineIndex);
+                    if (Volume < 0f || Volume > 1f)
+                        Debug.LogError("Wrong alpha value " + Volume + " on line " + cc.currentLineIndex);
                     break;
                 case "PushVideoVolume":
                     commandType = VideoControlEnum.PushVolume;
