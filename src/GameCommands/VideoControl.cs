@@ -53,8 +53,7 @@ namespace GameCommands
                     case VideoControlEnum.PopVolume:
                         // Stack.Pop throws if nothing was pushed, so every Pop needs an earlier
                         // Push.
-                        float poppedVolume = VolumeControl.Pop();
-                        FSMoviePlayer.AudioTrackVolume = poppedVolume;
+                        FSMoviePlayer.AudioTrackVolume = VolumeControl.Pop();
                         return true;
                     case VideoControlEnum.PushVolume:
                         VolumeControl.Push(FSMoviePlayer.AudioTrackVolume);
