@@ -47,16 +47,16 @@ public class MiscObjectControl : GameCommand {
 	//
 	public override void Compile(Compiler cc, string[] words) {
 		// words[1] is the object and words[2] the text ID or style name; fewer words throw.
-		var txt = words[1];
+		var targetID = words[1];
 		command = words[2];
 		switch (words[0]) {
 		case "SetCursorText": type = commandType.CursorText; break;
 		case "SetCursorStyle": type = commandType.CursorStyle; break;
 		default: Debug.LogError("Wrong command type " + words[0]); break;
 		}
-		Target = cc.FindSceneObject<ScreenObject>(txt);
+		Target = cc.FindSceneObject<ScreenObject>(targetID);
 		if (Target == null) {
-			Debug.LogError("Compilation failed, can't find object " + txt + " on line " + cc.currentLineIndex);
+			Debug.LogError("Compilation failed, can't find object " + targetID + " on line " + cc.currentLineIndex);
 		}
 	}
 }
