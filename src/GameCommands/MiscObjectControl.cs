@@ -37,8 +37,7 @@ public class MiscObjectControl : GameCommand {
 	//
 	protected MouseCursor.MouseCursorType TranslateCursorType(string curs){
 		try{
-			var i = System.Enum.Parse(typeof(MouseCursor.MouseCursorType),curs);
-			return (MouseCursor.MouseCursorType)i;
+			return (MouseCursor.MouseCursorType)System.Enum.Parse(typeof(MouseCursor.MouseCursorType),curs);
 		} catch {
 			Debug.LogError(curs+" is not valid mouse cursor type!");
 			return MouseCursor.MouseCursorType.Normal;
