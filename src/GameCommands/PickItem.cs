@@ -182,16 +182,16 @@ namespace GameCommands
 
             if (words.Length <= 3) return;
 
-            var cmd = words[3];
+            var soundPath = words[3];
             // The word "null" leaves CustomSound unset.
-            if (cmd == "null") return;
+            if (soundPath == "null") return;
             // Bare names are looked up under Sounds/Objects/; for example "door" loads
             // "Sounds/Objects/door".
-            if (!cmd.StartsWith("Sounds/"))
-                cmd = "Sounds/Objects/" + cmd;
+            if (!soundPath.StartsWith("Sounds/"))
+                soundPath = "Sounds/Objects/" + soundPath;
 
-            var cs = Resources.Load(cmd, typeof (AudioClip)) as AudioClip;
-            if (cs == null) Debug.LogError("Can't find audio file " + cmd);
+            var cs = Resources.Load(soundPath, typeof (AudioClip)) as AudioClip;
+            if (cs == null) Debug.LogError("Can't find audio file " + soundPath);
             CustomSound = cs;
         }
     }
