@@ -18,10 +18,10 @@ namespace GameCommands
 			Name = name;
 			RequiredParamCount = -1;
 		}
-		public CommandCompilerData( string name, int commandCount )
+		public CommandCompilerData( string name, int paramCount )
 		{
 			Name = name;
-			RequiredParamCount = commandCount;
+			RequiredParamCount = paramCount;
 		}
 	}
 }
