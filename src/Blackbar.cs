@@ -29,10 +29,10 @@ public class Blackbar : ScreenObject
         // horizontally. The text area is 50 narrower than the background.
         float newWidth = IcarusProjectSettings.Instance.ScreenHeight * ratio;
         
-        Sprite rigid = TextSprite.GetComponent<Sprite>();
-        rigid.Width = newWidth - 50f;
+        Sprite textArea = TextSprite.GetComponent<Sprite>();
+        textArea.Width = newWidth - 50f;
         BackgroundSprite.Width = newWidth;
-        rigid.ResetVertices();
+        textArea.ResetVertices();
         BackgroundSprite.ResetVertices();
         
         float xOffset = 0.5f * (IcarusProjectSettings.Instance.ScreenWidth - newWidth);
