@@ -109,10 +109,9 @@ public class Blackbar : ScreenObject
         get
         {            
             // Active only while the bar is enabled and holds non-empty text.
-            bool active = _instance != null 
+            return _instance != null 
                 ? _instance.IsEnabled && !string.IsNullOrEmpty(_instance._text) 
                 : false;
-            return active;
         }
         private set
         {
