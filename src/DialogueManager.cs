@@ -159,8 +159,7 @@ public class DialogueManager : ScreenObject
     {
         get
         {
-            bool speak = Blackbar.IsActive && Blackbar.IsSpeech;
-            return speak;
+            return Blackbar.IsActive && Blackbar.IsSpeech;
         }
     }
 
