@@ -33,8 +33,7 @@ public class AnimatedCharacter : MonoBehaviour
 	
 	public static bool IsValidEmotion(string emotion)
 	{
-		EmotionState state = ParseEmotion(emotion);
-		return (state != EmotionState.Unknown);
+		return (ParseEmotion(emotion) != EmotionState.Unknown);
 	}
 	
 	public static EmotionState ParseEmotion(string emotion)
