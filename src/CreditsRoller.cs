@@ -64,17 +64,17 @@ public class CreditsRoller : ScreenObject
 
                     // check if all are disabled
 
-                    bool roll = true;
+                    bool allDisabled = true;
                     for (int j = 0; j < totalBlocks; j++)
                     {
                         if (CreditBlock[j].gameObject.activeSelf)
                         {
-                            roll = false;
+                            allDisabled = false;
                             break;
                         }
                     }
 
-                    if (roll)
+                    if (allDisabled)
                     {
                         CloseCredits();
                         return;
@@ -103,12 +103,12 @@ public class CreditsRoller : ScreenObject
         int line = 0;
         while (true)
         {
-            string tmp = TextBase.GetRawText("CREDITS_TEXT_" + idx + "_" + line);
-            if (tmp == null)
+            string lineText = TextBase.GetRawText("CREDITS_TEXT_" + idx + "_" + line);
+            if (lineText == null)
             {
                 break;
             }
-            txt += tmp + "\n";
+            txt += lineText + "\n";
             line++;
         }
 
