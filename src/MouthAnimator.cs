@@ -66,12 +66,12 @@ public class MouthAnimator : MonoBehaviour {
 				last.GetFader().FadeIn(BlendTime);
 			}
 			else {
-				Sprite last2 = MouthObjects[(int)_current];
-				last2.Hidden = true;
+				Sprite last = MouthObjects[(int)_current];
+				last.Hidden = true;
 				_current = value;
 				
-				last2 = MouthObjects[(int)_current];
-				last2.Hidden = false;
+				last = MouthObjects[(int)_current];
+				last.Hidden = false;
 			}
 		}
 	}
