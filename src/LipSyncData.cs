@@ -108,11 +108,11 @@ public class LipSyncData
 			if (string.IsNullOrEmpty(cleanedLine))
 				continue; // not a single char
 
-			char[] seps2 = new char[1];
-			seps2[0] = ';';
+			char[] itemSeps = new char[1];
+			itemSeps[0] = ';';
 			// The untrimmed line is split; numbers with surrounding spaces fail TryParse, while
 			// the phoneme is trimmed below.
-			string[] items = line.Split(seps2); // string by line
+			string[] items = line.Split(itemSeps); // string by line
 			if (items.Length != 3)
 			{
 				Debug.LogWarning("possibly damaged lipsync data line " + line);
