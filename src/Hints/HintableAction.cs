@@ -63,10 +63,9 @@ namespace Hints
     {
       Debug.Log("Showing hint for action "+ID);
       
-      List<ScreenObject> sSOBJs = GameMaster.Instance.ActiveObjects;
       // Checks direct hint identifiers first, then HintCommands in the object's custom script;
       // commands with HintBlock set are ignored. The first matching object wins.
-      foreach (ScreenObject screenObject in sSOBJs)
+      foreach (ScreenObject screenObject in GameMaster.Instance.ActiveObjects)
       {
         if (screenObject.HintIdentifier == ID)
         {
