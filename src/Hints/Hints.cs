@@ -448,8 +448,8 @@ namespace Hints
             continue;
           
           HintLocation child = trans.Location;
-          SearchNode inClosed = null;
-          bool inOP = inOpen.TryGetValue(child, out inClosed);
+          SearchNode openNode = null;
+          bool inOP = inOpen.TryGetValue(child, out openNode);
           
           // neither open nor closed
           if (!closed.Contains(child) && !inOP)
@@ -462,9 +462,9 @@ namespace Hints
           {
             SearchNode searchChild = CreateSearchNode(node, child, target);
             
-            if (inClosed.F > searchChild.F)
+            if (openNode.F > searchChild.F)
             {
-              open.Replace(inClosed, inClosed.F, searchChild.F);
+              open.Replace(openNode, openNode.F, searchChild.F);
             }
           }
         }
