@@ -82,18 +82,18 @@ namespace Hints {
 	
 	public class DiaryCondition : HintCondition {
 		
-		public string ClueID;
+		public string EntryID;
 		
-		public DiaryCondition(string clue) {
-			ClueID = clue;
+		public DiaryCondition(string entry) {
+			EntryID = entry;
 		}
 		
 		public override bool Enabled {
-			get { return GameMaster.HasDiaryEntry(ClueID);}
+			get { return GameMaster.HasDiaryEntry(EntryID);}
 		}
 		public override void CheckValidity() {
-			if(!IcarusProjectSettings.IsValidDiaryEntry(ClueID)) {
-				Debug.LogError(ClueID + " is not valid diary entry!");
+			if(!IcarusProjectSettings.IsValidDiaryEntry(EntryID)) {
+				Debug.LogError(EntryID + " is not valid diary entry!");
 			}
 		}
 	}
