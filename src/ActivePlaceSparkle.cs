@@ -11,8 +11,8 @@ public class ActivePlaceSparkle : ScreenObject
     {
         base.Start();
         myAni = animation;
-        layerMask = LayerMask.NameToLayer("HUD");
-        zoomLayerMask =	LayerMask.NameToLayer("ZoomLayer");	
+        hudLayer = LayerMask.NameToLayer("HUD");
+        zoomLayer =	LayerMask.NameToLayer("ZoomLayer");	
 		Hide();
     }
 	
@@ -60,7 +60,7 @@ public class ActivePlaceSparkle : ScreenObject
 
 		// Inside a zoom only zoom-layer targets count. This hides the sparkle but does not return,
 		// so the animation check below still runs this frame.
-		if (GameMaster.CurrentZoom != null && activeSprite.gameObject.layer != zoomLayerMask)
+		if (GameMaster.CurrentZoom != null && activeSprite.gameObject.layer != zoomLayer)
 		{
 			Hide();
 		}
@@ -110,9 +110,9 @@ public class ActivePlaceSparkle : ScreenObject
 
             // Sprites on the HUD layer are never targets, nor are transitions or objects that opt
             // out.
-            if (s.gameObject.layer != layerMask)
+            if (s.gameObject.layer != hudLayer)
             {
-                if (GameMaster.CurrentZoom != null && s.gameObject.layer != zoomLayerMask) continue;
+                if (GameMaster.CurrentZoom != null && s.gameObject.layer != zoomLayer) continue;
 
                 ScreenObject so = Utils.GetScreenObject(s.transform);
                 if (so == null) continue;
@@ -165,6 +165,6 @@ public class ActivePlaceSparkle : ScreenObject
 	protected bool waiting;
 	private Sprite lastSprite;
 	private Animation myAni;
-    private int layerMask;
-    private int zoomLayerMask;
+    private int hudLayer;
+    private int zoomLayer;
 }
