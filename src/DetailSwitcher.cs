@@ -32,25 +32,21 @@ public class DetailSwitcher : MonoBehaviour
 		this.timer = this.MinimalTimer;
 		if (this.State)
 		{
-			if (GameMaster.Instance.FPS > (float)this.MaxFrameToOn)
+			if (GameMaster.Instance.FPS > this.MaxFrameToOn)
 			{
 				this.State = false;
-				GameObject[] toSwitchOff = this.ToSwitchOff;
-				for (int i = 0; i < toSwitchOff.Length; i++)
+				for (int i = 0; i < this.ToSwitchOff.Length; i++)
 				{
-					GameObject gameObject = toSwitchOff[i];
-					gameObject.SetActive(true);
+					this.ToSwitchOff[i].SetActive(true);
 				}
 			}
 		}
-		else if (GameMaster.Instance.FPS < (float)this.MinFrameToOff)
+		else if (GameMaster.Instance.FPS < this.MinFrameToOff)
 		{
 			this.State = true;
-			GameObject[] toSwitchOff2 = this.ToSwitchOff;
-			for (int j = 0; j < toSwitchOff2.Length; j++)
+			for (int j = 0; j < this.ToSwitchOff.Length; j++)
 			{
-				GameObject gameObject2 = toSwitchOff2[j];
-				gameObject2.SetActive(false);
+				this.ToSwitchOff[j].SetActive(false);
 			}
 		}
 	}
