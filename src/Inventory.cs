@@ -338,10 +338,7 @@ public class InventoryManager
         }
 
 
-        InventoryItemInstance iti = Items[index];
-
-
-        return iti.ItemText;
+        return Items[index].ItemText;
     }
 
     public void SaveToXML(XMLNode holder)
