@@ -108,8 +108,7 @@ public class IQIcon : MonoBehaviour {
 		if(scale < 0) {
 			scale = 0;
 		}
-		Vector3 scale3 = new Vector3(scale,scale,scale);
-		myTrans.localScale = scale3;
+		myTrans.localScale = new Vector3(scale,scale,scale);
 		
 		if(timer > InsideTimer) {
 			IsActive = false;
