@@ -15,11 +15,8 @@ public class IQTest : PuzzleBase {
 		public int unknown;
 		public IQValue(string source) {
 			string[] split = source.Split(';');
-			string[] Texts = split[0].Split(' ');
-			string[] choic = split[1].Split(' ');
-
-			Choices = choic;
-			TextValues = Texts;
+			TextValues = split[0].Split(' ');
+			Choices = split[1].Split(' ');
 
 			unknown = -1;
 
