@@ -45,9 +45,7 @@ public class MapGui : ScreenObject {
 	}
 
 	protected bool IsBlockUnlocked(int idx) {
-		MapLocationBlock block = AllBlocks[idx];
-		bool avail = block.IsAvailable;
-		return avail;
+		return AllBlocks[idx].IsAvailable;
 	}
 
 	protected void SetupLocationBlock(MapLocationBlock block) {
