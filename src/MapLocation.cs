@@ -98,12 +98,12 @@ public class MapLocation : ScreenObject {
 			hasHint = hm.HasHints(TransitionScene);
 			if (LogHintStatus)
 				Debug.Log(TransitionScene + " has hint: " + hasHint);
-			foreach (string first in SecondaryLocations) {
-				bool firstHas = hm.HasHints(first);
+			foreach (string secondary in SecondaryLocations) {
+				bool secondaryHas = hm.HasHints(secondary);
 				if (LogHintStatus)
-					Debug.Log(first + " has hint: " + firstHas);
+					Debug.Log(secondary + " has hint: " + secondaryHas);
 				// The hint sparkle shows if the main scene or any secondary scene has hints.
-				hasHint = hasHint || firstHas;
+				hasHint = hasHint || secondaryHas;
 			}
 			Hints.HintLocation.ReportFoundAction = false;
 		}
@@ -135,8 +135,7 @@ public class MapLocation : ScreenObject {
 			// Without a NameID the name is looked up once and cached; a missing text becomes "TMP:
 			// " plus the scene name.
 			if (cachedName == null) {
-				string nameID = DefaultNameID;
-				cachedName = TextBase.GetRawText(nameID);
+				cachedName = TextBase.GetRawText(DefaultNameID);
 				if (string.IsNullOrEmpty(cachedName)) {
 					Debug.LogWarning("Missing text for transition " + FullName, this);
 					cachedName = "TMP: " + TransitionScene;
