@@ -17,8 +17,7 @@ public class MapLocationBlock : ScreenObject {
 	}
 
 	public bool ContainsLocation(string location) {
-		MapLocation loc = GetLocation(location);
-		return loc != null;
+		return GetLocation(location) != null;
 	}
 
 	public bool _blocked = false;
