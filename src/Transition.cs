@@ -102,8 +102,7 @@ public class Transition : ScreenObject
 			// none is found.
 			if (cachedName==null)
 			{
-				string path = DefaultNameID;
-				cachedName = TextBase.GetRawText(path);
+				cachedName = TextBase.GetRawText(DefaultNameID);
 				if (string.IsNullOrEmpty(cachedName))
 				{
 					Debug.LogWarning("Missing text for transition " + FullName,this);
