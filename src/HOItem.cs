@@ -130,8 +130,7 @@ public class HOItem : ScreenObject
             // The slot is filled before the report, so the master sees it no longer waiting.
             AssemblyScreenItems[itIndex].IsEnabled = true;
             HOMaster.ReportItemTaken(this, AssemblyItems[itIndex]);
-            int remainItems = RemainingItems;
-            if (remainItems > 0)
+            if (RemainingItems > 0)
             {
                 return;
             }
