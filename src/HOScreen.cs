@@ -324,8 +324,8 @@ public class HOScreen : ScreenObject
             // An assembly slot that still waits for this item keeps it too.
             for(int i=0;i<item.AssemblyItems.Length;i++)
             {
-                var item2 = item.AssemblyItems[i];
-                if (item2 == usableItem&&!item.AssemblyScreenItems[i].IsEnabled)
+                var assemblyItem = item.AssemblyItems[i];
+                if (assemblyItem == usableItem&&!item.AssemblyScreenItems[i].IsEnabled)
                 {
                     return true;
                 }
@@ -854,10 +854,10 @@ public class HOScreen : ScreenObject
         {
             for (int i = 0; i < item.AssemblyItems.Length; i++)
             {
-                var item2 = item.AssemblyItems[i];
+                var assemblyItem = item.AssemblyItems[i];
 
                 if (item.AssemblyScreenItems[i].IsEnabled) continue;
-                if (HUD.HasUsableItem(item2.Icon))
+                if (HUD.HasUsableItem(assemblyItem.Icon))
                 {
                     return true;
                 }
