@@ -449,11 +449,11 @@ public class IngameDebug : MonoBehaviour
 			  	
 			  	itemScroll = GUILayout.BeginScrollView(itemScroll);
 			  	
-			  	int craft = GUILayout.SelectionGrid(-1,AllValidItems,2);
-			  	if (craft != -1)
+			  	int itemIndex = GUILayout.SelectionGrid(-1,AllValidItems,2);
+			  	if (itemIndex != -1)
 			  	{
 			  		dbgState=debugMenuState.Main;
-                    GameMaster.PickItem(AllValidItems[craft]);
+                    GameMaster.PickItem(AllValidItems[itemIndex]);
                     CloseDebug();
 			  	}
 			  	
