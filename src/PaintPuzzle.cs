@@ -150,9 +150,9 @@ public class PaintPuzzle : PuzzleBase
         else
         {
             LastPoint2.Hidden = true;
-            PaintPuzzlePosition p1 = CurrentPoints[CurrentPoints.Count - 1];
-            float tx = p1.X;
-            float ty = p1.Y;
+            PaintPuzzlePosition lastPoint = CurrentPoints[CurrentPoints.Count - 1];
+            float tx = lastPoint.X;
+            float ty = lastPoint.Y;
             TranslateCoords(ref tx, ref ty);
             
             LastPoint1.myTransform.position = new Vector3(tx, ty, 5);
@@ -165,8 +165,8 @@ public class PaintPuzzle : PuzzleBase
     void TranslateCoords(ref float x, ref float y)
     {
         Vector3 topLeft = GridTopLeftCorner.position;
-        x = topLeft.x + (float)x * DotXSize;
-        y = topLeft.y - (float)y * DotYSize;
+        x = topLeft.x + x * DotXSize;
+        y = topLeft.y - y * DotYSize;
     }
     
     /// <summary>
@@ -182,8 +182,8 @@ public class PaintPuzzle : PuzzleBase
         mouseX += DotXSize * 0.5f;
         mouseY -= DotYSize * 0.5f;
 
-        mouseX /= (float)DotXSize;
-        mouseY /= (float)DotYSize;
+        mouseX /= DotXSize;
+        mouseY /= DotYSize;
 
         gridX = (int)System.Math.Floor(mouseX);
         gridY = (int)System.Math.Floor(-mouseY);
