@@ -44,8 +44,7 @@ public class PuzzleCypher : PuzzleBase {
 	}
 	
 	public void SetEndState () {
-		Vector3 pos = EndPosition;
-		Cipher.transform.position = pos;
+		Cipher.transform.position = EndPosition;
 		Cipher.transform.eulerAngles = new Vector3(0,0,EndRotation*90);
 		IsPlaced = true;
 		IsPicked=false;
