@@ -176,13 +176,13 @@ public class PuzzlePairs : PuzzleBase
         }
 
         // A wrong pair uses the first item's text, then the second item's, then WrongAccessID.
-        string str2 = LastItem.PairAccessTextID;
-        if(string.IsNullOrEmpty(str2))
-            str2 = item.PairAccessTextID;
-        if(string.IsNullOrEmpty(str2))
-            str2 = WrongAccessID;
+        string accessTextID = LastItem.PairAccessTextID;
+        if(string.IsNullOrEmpty(accessTextID))
+            accessTextID = item.PairAccessTextID;
+        if(string.IsNullOrEmpty(accessTextID))
+            accessTextID = WrongAccessID;
 
-		GameMaster.ShowBlackBar(TextBase.GetText(str2));
+		GameMaster.ShowBlackBar(TextBase.GetText(accessTextID));
         LastItem.Select = false;
         LastItem = null;
     }
