@@ -16,8 +16,8 @@ public class PuzzleRotatorCircle : ScreenObject
     public RotatorConnector[] Connectors;
     protected Sprite ActivatedSprite;
     protected Sprite InActivatedSprite;
-    protected Transform centerTrans1;
-    protected Transform centerTrans2;
+    protected Transform activatedTrans;
+    protected Transform inActivatedTrans;
 
     public PuzzleRotator PuzzleMaster;
     public bool Rotating = false;
@@ -119,8 +119,8 @@ public class PuzzleRotatorCircle : ScreenObject
         InActivatedSprite = GetSprite("Center$", true);
         ActivatedSprite.RecenterPivot();
         InActivatedSprite.RecenterPivot();
-        centerTrans1 = ActivatedSprite.transform;
-        centerTrans2 = InActivatedSprite.transform;
+        activatedTrans = ActivatedSprite.transform;
+        inActivatedTrans = InActivatedSprite.transform;
         if (Backgrounds.Length > 0)
         {
 
@@ -343,8 +343,8 @@ public class PuzzleRotatorCircle : ScreenObject
         }
         
         // Keeps the center sprites upright while the circle turns.
-        centerTrans1.eulerAngles =new Vector3(0,0,0);
-        centerTrans2.eulerAngles = new Vector3(0, 0, 0);
+        activatedTrans.eulerAngles =new Vector3(0,0,0);
+        inActivatedTrans.eulerAngles = new Vector3(0, 0, 0);
     }
     /// <summary>
     /// Does a full turn in one frame, without sound or a win check; used to set up start positions.
@@ -479,8 +479,7 @@ public class PuzzleRotatorCircle : ScreenObject
     {
         get
         {
-            string[] split = name.Split(' ');
-            return split[0];
+            return name.Split(' ')[0];
         }
     }
     public void SaveState(XMLNode holder)
