@@ -38,8 +38,7 @@ public class DiaryManager
 	{
 		// Clears first, so this replaces the diary rather than extending it.
 		Clear();
-		var all = IcarusProjectSettings.GetAllDiaries();
-		foreach (var id in all)
+		foreach (var id in IcarusProjectSettings.GetAllDiaries())
 		{
 			AddEntry(id);
 		}
