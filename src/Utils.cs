@@ -37,8 +37,7 @@ public static class Utils
 				continue;
 			}
 		}
-		text = output.ToString();
-		return text;
+		return output.ToString();
 	}
 	
 	/// <summary>
@@ -213,13 +212,13 @@ public static class Utils
 	{
 		// The root wins over its children. Children are checked breadth-first one level, then
 		// recursively.
-		if (root.GetComponent<T>() != null) { return (root.GetComponent<T>() as T); }
+		if (root.GetComponent<T>() != null) { return root.GetComponent<T>(); }
 		foreach (Transform child in root)
 		{
 			T obj = child.GetComponent<T>();
 			if (obj != null)
 			{
-				return (obj as T);
+				return obj;
 			}
 			if (inChildren)
 			{
@@ -376,9 +375,7 @@ public static class Utils
 	public static float ColorValue(string val)
 	{
 		// "ff" gives 1 and "80" gives about 0.502. Throws on text that is not hexadecimal.
-		int val2 = System.Convert.ToInt32(val,16);
-		float returnint = (float)val2 / 255.0f;
-		return returnint;
+		return System.Convert.ToInt32(val,16) / 255.0f;
 	}
 	
 /// <summary>
@@ -387,8 +384,7 @@ public static class Utils
 	public static Color ColorFromHexa(string hexa)
 	{
 		// Needs at least 8 hex digits in RRGGBBAA order; a 6-digit colour throws.
-		Color color = new Color(ColorValue(hexa.Substring(0,2)), ColorValue(hexa.Substring(2,2)), ColorValue(hexa.Substring(4,2)), ColorValue(hexa.Substring(6,2)));
-		return color;
+		return new Color(ColorValue(hexa.Substring(0,2)), ColorValue(hexa.Substring(2,2)), ColorValue(hexa.Substring(4,2)), ColorValue(hexa.Substring(6,2)));
 	}
 	
 /// <summary>
@@ -397,8 +393,7 @@ public static class Utils
 	public static string ColorToHexa(Color c)
 	{
 		// Truncates, so 0.999 gives "fe". Components outside 0..1 give out-of-range digits.
-		string colorhexa = string.Format("{0:x2}{1:x2}{2:x2}{3:x2}", (int)(c.r*255), (int)(c.g*255), (int)(c.b*255), (int)(c.a*255));
-		return colorhexa;
+		return string.Format("{0:x2}{1:x2}{2:x2}{3:x2}", (int)(c.r*255), (int)(c.g*255), (int)(c.b*255), (int)(c.a*255));
 	}
 	
 	public static void SetPivot(Transform main, Vector3 newPivotPos)
