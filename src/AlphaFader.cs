@@ -32,8 +32,7 @@ public class AlphaFader : MonoBehaviour
 			// visible.
 			if(HideOnZero && !blockDisabling)
 			{
-				bool hidden = value == 0;
-				target.Hidden = hidden;	
+				target.Hidden = value == 0;	
 			}
 		}
 	}

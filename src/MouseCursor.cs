@@ -58,8 +58,7 @@ public class MouseCursor  : MonoBehaviour
         // usable value.
         if (System.Enum.IsDefined(typeof(MouseCursorType), cursor))
         {
-            MouseCursorType cursorType = (MouseCursorType)System.Enum.Parse(typeof(MouseCursorType), cursor);
-            return cursorType;  
+            return (MouseCursorType)System.Enum.Parse(typeof(MouseCursorType), cursor);
         }
         Debug.LogError("Can't parse mouse cursor " + cursor);
         return MouseCursorType.Normal;

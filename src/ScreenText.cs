@@ -558,8 +558,7 @@ public class ScreenText : MonoBehaviour
 	protected void UpdateBackground()
 	{
 		if (TextBackgroundSprite==null) return;
-		Rect newRect = ScreenRectangle;
-		TextBackgroundSprite.ScreenRectangle = newRect;
+		TextBackgroundSprite.ScreenRectangle = ScreenRectangle;
 	}
 	
 	/// <summary>
@@ -573,9 +572,8 @@ public class ScreenText : MonoBehaviour
 			// Pads the text bounds by the horizontal edge on both sides and by the vertical edge
 			// top and bottom. The bottom edge raises the lower side. With bounds x=10, y=20,
 			// w=100, h=30 and edges 2, 2, 1, the result is (8, 19, 104, 33).
-			Rect rect = new Rect(bounds.min.x - BackgroundHorizontalEdge,bounds.min.y - BackgroundVerticalEdge + BackgroundBottomEdge,
-			                     bounds.size.x+BackgroundHorizontalEdge*2f,bounds.size.y + BackgroundVerticalEdge*2f-BackgroundBottomEdge);
-			return rect;
+			return new Rect(bounds.min.x - BackgroundHorizontalEdge,bounds.min.y - BackgroundVerticalEdge + BackgroundBottomEdge,
+			                bounds.size.x+BackgroundHorizontalEdge*2f,bounds.size.y + BackgroundVerticalEdge*2f-BackgroundBottomEdge);
 		}
 	}
 
