@@ -68,8 +68,7 @@ public class SceneCamera : MonoBehaviour
 
     public Vector3 ToScreenSpace(Vector3 vec)
     {
-        Vector3 pos = GUICamera.WorldToScreenPoint(vec);
-        return pos;
+        return GUICamera.WorldToScreenPoint(vec);
 
     }
     /// <summary>
@@ -146,7 +145,7 @@ public class SceneCamera : MonoBehaviour
             return;
         }
         Rect rect = target.ScreenRectangle;
-        Vector2 top = rect.center;
+        Vector2 center = rect.center;
         float halfWidth = IcarusProjectSettings.Instance.ScreenWidth * 0.5f;
         float halfHeight = IcarusProjectSettings.Instance.ScreenHeight * 0.5f;
 
@@ -158,10 +157,10 @@ public class SceneCamera : MonoBehaviour
         zoomOut /= originalSize;//convert height to relative size
 
 
-        float leftZoom = top.x / halfWidth;
-        float rightZoom = (IcarusProjectSettings.Instance.ScreenWidth - top.x) / halfWidth;
-        float downZoom = top.y / halfHeight;
-        float upZoom = (IcarusProjectSettings.Instance.ScreenHeight - top.y) / halfHeight;
+        float leftZoom = center.x / halfWidth;
+        float rightZoom = (IcarusProjectSettings.Instance.ScreenWidth - center.x) / halfWidth;
+        float downZoom = center.y / halfHeight;
+        float upZoom = (IcarusProjectSettings.Instance.ScreenHeight - center.y) / halfHeight;
 
         if (zoomOut > leftZoom)// zoom is too tight
         {
@@ -183,8 +182,8 @@ public class SceneCamera : MonoBehaviour
         zoomOut = Mathf.Clamp(zoomOut, 0.9f, 1f);
         // The centre is kept within the margin that the zoom frees, so the view never leaves the
         // screen: at zoom 0.9 x can move at most 10 percent of the half width from the centre.
-        zoomX = Mathf.Clamp(top.x, halfWidth - halfWidth * (1f - zoomOut), halfWidth + halfWidth * (1f - zoomOut));
-        zoomY = Mathf.Clamp(top.y, halfHeight - halfHeight * (1f - zoomOut), halfHeight + halfHeight * (1f - zoomOut));
+        zoomX = Mathf.Clamp(center.x, halfWidth - halfWidth * (1f - zoomOut), halfWidth + halfWidth * (1f - zoomOut));
+        zoomY = Mathf.Clamp(center.y, halfHeight - halfHeight * (1f - zoomOut), halfHeight + halfHeight * (1f - zoomOut));
         zoomZoom = zoomOut;
         this.doZoom = true;
         zoomTimer = 0f;
@@ -240,8 +239,8 @@ public class SceneCamera : MonoBehaviour
 	public bool hasBackground3DCamera = false;// if there is 3D background, we are sending it separatly
     public void SceneLoaded()
     {
-        Background3D bscrpt = FindObjectOfType(typeof(Background3D)) as Background3D;
-        if (bscrpt != null)
+        Background3D background = FindObjectOfType(typeof(Background3D)) as Background3D;
+        if (background != null)
         {
             hasBackground3DCamera = true;
             // With a 3D background, only depth is cleared, so the background drawn by the other
@@ -291,8 +290,8 @@ public class SceneCamera : MonoBehaviour
         // Animation only drives the camera when no obsolete zoom is running.
         if (targetAni != null)
         {
-            Vector3 rev = targetAni.Position;
-            LocationCamera.transform.position = new Vector3(rev.x, rev.y, LocationCamera.transform.position.z);
+            Vector3 position = targetAni.Position;
+            LocationCamera.transform.position = new Vector3(position.x, position.y, LocationCamera.transform.position.z);
             LocationCamera.orthographicSize = originalSize * targetAni.Scale;
             return;
         }
