@@ -33,9 +33,9 @@ public class MovingBlock : MonoBehaviour
 		// blocks touch.
 		this.Length = this.ObjectBounds.bounds.size.z;
 		position.z -= this.Length;
-		GameObject gameObject = (Instantiate(this.RepeatedObject, position, this.RepeatedObject.transform.rotation) as GameObject);
-		gameObject.transform.parent = base.transform;
-		this.block2 = gameObject.transform;
+		GameObject clone = (Instantiate(this.RepeatedObject, position, this.RepeatedObject.transform.rotation) as GameObject);
+		clone.transform.parent = base.transform;
+		this.block2 = clone.transform;
 		this.StartPos = this.RepeatedObject.transform.position.z;
 	}
 
@@ -55,17 +55,17 @@ public class MovingBlock : MonoBehaviour
 			this.block1.position = position;
 			position.z = this.StartPos;
 			this.block2.position = position;
-			Transform transform = this.block2;
+			Transform swap = this.block2;
 			this.block2 = this.block1;
-			this.block1 = transform;
+			this.block1 = swap;
 			this.current = 0f;
 			return;
 		}
-		Vector3 position2 = this.block1.position;
-		position2.z = this.StartPos + this.current;
-		this.block1.position = position2;
-		position2 = this.block2.position;
-		position2.z = this.StartPos - this.Length + this.current;
-		this.block2.position = position2;
+		Vector3 blockPosition = this.block1.position;
+		blockPosition.z = this.StartPos + this.current;
+		this.block1.position = blockPosition;
+		blockPosition = this.block2.position;
+		blockPosition.z = this.StartPos - this.Length + this.current;
+		this.block2.position = blockPosition;
 	}
 }
