@@ -304,9 +304,9 @@ public class ProfileManager
             Debug.LogError("can't update save, null profile!");
             return;
         }
-        XMLNode global2 = mainSaveNode.FindOrCreateNode("Profile");
-        global2.FindOrCreateNode("ID").Content = current.ID;
-        global2.FindOrCreateNode("Name").Content = current.Name;
+        XMLNode profileNode = mainSaveNode.FindOrCreateNode("Profile");
+        profileNode.FindOrCreateNode("ID").Content = current.ID;
+        profileNode.FindOrCreateNode("Name").Content = current.Name;
     }
     public static bool ProfileExists(string name)
     {
