@@ -1015,8 +1015,7 @@ public class GameMaster : MonoBehaviour
 	
 	public static bool HasItem(string itemID, int count = 1)
 	{
-		int cnt = Instance.Inventory.GetItemCount(itemID);
-		return cnt >= count;
+		return Instance.Inventory.GetItemCount(itemID) >= count;
 	}
 
 	public static void RemoveItem(string itemID, int count = 1)
@@ -1058,8 +1057,7 @@ public class GameMaster : MonoBehaviour
 
 	public static bool HasDiaryEntry(string id)
 	{
-		bool res = Instance.Diary.HasEntry(id);
-		return res;
+		return Instance.Diary.HasEntry(id);
 	}
 
 	public static Vector3 PickItem(string itemID, Sprite spr = null, int count = 1, AudioClip clip = null, bool customAnimation = false)
@@ -1524,9 +1522,9 @@ public class GameMaster : MonoBehaviour
 			}
 			else
 			{
-				Rect a1 = obj1.GetArea(true, false, false);
-				Rect a2 = obj2.GetArea(true, false, false);
-				HintEffect.ShowOnAreas(a1, a2);
+				Rect area1 = obj1.GetArea(true, false, false);
+				Rect area2 = obj2.GetArea(true, false, false);
+				HintEffect.ShowOnAreas(area1, area2);
 			}
 	}
 
@@ -1659,8 +1657,7 @@ public class GameMaster : MonoBehaviour
 				// The stored value is "SCENE" plus the level name (see UpdateSaveGame), so
 				// skipping five characters yields the bare level name. A stored value shorter than
 				// five characters throws.
-				cur = cur.Substring(5);
-				return cur;
+				return cur.Substring(5);
 			}
 			return null;
 		}
@@ -1958,8 +1955,7 @@ public class GameMaster : MonoBehaviour
 			{
 				// Strips the five-character "SCENE" prefix written by UpdateSaveGame. This must
 				// stay in step with that prefix.
-				cur = cur.Substring(5);
-				return cur;
+				return cur.Substring(5);
 			}
 		}
 		return null;
@@ -2198,8 +2194,7 @@ public class GameMaster : MonoBehaviour
 			// document.
 			if (Instance.currentItemScene != null)
 			{
-				ScreenMaster scenem = Instance.currentItemScene.GetComponent<ScreenMaster>();
-				scenem.UpdateSave(data);
+				Instance.currentItemScene.GetComponent<ScreenMaster>().UpdateSave(data);
 			}
 			Instance.currentScreen.UpdateSave(data);
 
@@ -2405,8 +2400,7 @@ public class GameMaster : MonoBehaviour
 		XMLNode locks = Instance.CurrentSaveData.FindOrCreateNode("LockedMaps");
 		if (locks != null)
 		{
-			XMLNode actual = locks.FindNode(block);
-			return actual != null;
+			return locks.FindNode(block) != null;
 		}
 		return false;
 	}
