@@ -356,11 +356,11 @@ public class AtlasSheet : ScriptableObject
 			if(candWidth * candHeight > totalArea)
 			{
 				Debug.Log("Attempting reduce to " + candWidth + ": " + candHeight);
-				AtlasSheet newAtlas = CreateNew(Atlas, candWidth, candHeight);
+				AtlasSheet newSheet = CreateNew(Atlas, candWidth, candHeight);
 				bool success = true;
 				foreach(var tex in ContainedTextures)
 				{
-					if(!newAtlas.Pack(tex))
+					if(!newSheet.Pack(tex))
 					{
 						success = false;
 						break;
@@ -369,10 +369,10 @@ public class AtlasSheet : ScriptableObject
 				
 				if(success)
 				{
-					Width = newAtlas.Width;
-					Height = newAtlas.Height;
+					Width = newSheet.Width;
+					Height = newSheet.Height;
 					emptyBins.Clear();
-					emptyBins = newAtlas.emptyBins;
+					emptyBins = newSheet.emptyBins;
 				}
 				else
 				{
@@ -393,8 +393,8 @@ public class AtlasSheet : ScriptableObject
 					tex.Sheet = this;
 				}
 				if(Application.isEditor && !Application.isPlaying)
-					DestroyImmediate(newAtlas);
-				else Destroy(newAtlas);
+					DestroyImmediate(newSheet);
+				else Destroy(newSheet);
 				
 				if(success)
 				{
