@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 namespace GameCommands
@@ -84,7 +85,7 @@ namespace GameCommands
                                 FaderTarget = Target.gameObject.AddComponent<AlphaFader>();
                         }
 
-                        if (!float.TryParse(words[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out Value))
+                        if (!float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out Value))
                         {
                                 Debug.LogError("Can't parse " + words[2] + " as float - line " + cc.currentLineIndex);
                         }
@@ -96,7 +97,7 @@ namespace GameCommands
                         }
 
                         // Time is read only for the fade forms; SetAlpha gives no fourth word.
-                        if (Fade && !float.TryParse(words[3], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out Time))
+                        if (Fade && !float.TryParse(words[3], NumberStyles.Float, CultureInfo.InvariantCulture, out Time))
                         {
                                 Debug.LogError("Can't parse " + words[3] + " as float - line " + cc.currentLineIndex);
                         }

@@ -1,4 +1,5 @@
 namespace GameCommands {
+using System.Globalization;
 using UnityEngine;
 
 [CommandCompilerData("Say", 1)]
@@ -64,7 +65,7 @@ public class CharacterControl : GameCommand {
 			if (words[0] == "SetDelayedEmotion") {
 				type = controlType.SetDelayedEmotion;
 				// On a failed parse Timer stays zero and the command still compiles.
-				if (!float.TryParse(words[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out Timer)) {
+				if (!float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out Timer)) {
 					Debug.LogError("Can't parse time string " + words[2]);
 				}
 			}
